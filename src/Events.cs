@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+
+using Xamarin.Forms;
+
+namespace torderex.edu.lb
+{
+    public class Events
+    {
+
+
+        public string EventId { get; set; }
+        public string Title { get; set; }
+        public string Description { get; set; }
+        public string Longdescription { get; set; }
+        public string Eventdate { get; set; }
+        public int Categoryid { get; set; }
+        public int Language { get; set; }
+        public string Path { get; set; }
+        public List<Images> images { get; set; }
+        public List<Videos> videos { get; set; }
+        public string Category { get; set; }
+        public string Categoryfr { get; set; }
+        public string Categoryar { get; set; }
+        public bool Status { get; set; }
+        public string Error { get; set; }
+
+        /// <summary>
+        /// Picks the first image whose H is "1", falling back to the first image. This requires
+        /// images to be set, because the constructor leaves it null.
+        /// </summary>
+        public ImageSource HomeImage
+        {
+            get
+            {
+                if (images.Count > 0)
+                {
+                    var h = "";
+                    for (var i = 0; i < images.Count; i++)
+                    {
+                        if (images[i].H == "1")
+                        {
+                            h = images[i].N;
+                            // Setting i to Count ends the loop, so the first match wins.
+                            i = images.Count;
+                        }
+                    }
+                    if (h == "")
+                    {
+                        h = images[0].N;
+
+
+                    }
+
+
+                    // The address is WebSiteURL + Path + file name; Uri converts implicitly to
+                    // ImageSource.
+                    return new Uri(Constants.WebSiteURL + Path + h);
+                }
+
+                else
+                {
+                    return new FileImageSource { File = "menupic.png" };
+                }
+            }
+        }
+
+        public Events()
+        {
+            EventId = "";
+            Title = " ";
+            Description = " ";
+            Longdescription = " ";
+            DateTime d = DateTime.Now;
+            Eventdate = d.ToString("yy-MMM-dd ddd");
+            Categoryid = 0;
+            Language = 0;
+            Path = " ";
+            images = null;
+            videos = null;
+            // Defaults to true, so a constructed item counts as real data; pages read Status false
+            // on a lone entry as an error.
+            Status = true;
+            Error = " ";
+        }
+        /// <summary>
+        /// index must be below images.Count.
+        /// </summary>
+        public ImageSource getImage(int index)
+        {
+            if (images.Count > 0)
+            {
+                return new Uri(Constants.WebSiteURL + Path + images[index].N);
+            }
+            else
+            {
+                return new FileImageSource { File = "menupic.png" };
+            }
+        }
+
+        /// <summary>
+        /// Language 1 returns Category, 2 returns Categoryfr and 3 returns Categoryar; any other
+        /// value returns an empty string.
+        /// </summary>
+        public string NCategory
+        {
+            get
+            {
+                var currentlang = ((MainPage)App.Current.MainPage).CurrentLanguage;
+                var files = "";
+                switch (currentlang)
+                {
+                    case 1:
+                        files = Category;
+                        break;
+                    case 2:
+                        files = Categoryfr;
+                        break;
+                    case 3:
+                        files = Categoryar;
+                        break;
+                }
+                return files;
+            }
+
+        }
+        /// <summary>
+        /// When Eventdate does not parse, dDate is DateTime.MinValue and that value is formatted.
+        /// </summary>
+        public string EDate
+        {
+            get
+            {
+                DateTime dDate;
+                dDate = new DateTime();
+                DateTime.TryParse(Eventdate, out dDate);
+                return String.Format(dDate.ToString("MMMM dd, yyyy"));
+            }
+        }
+
+
+    }
+
+}

@@ -1,0 +1,566 @@
+using Newtonsoft.Json.Linq;
+using Plugin.DeviceInfo;
+using Syncfusion.SfSchedule.XForms;
+using System;
+using System.Linq;
+namespace torderex.edu.lb
+{
+	/// <summary>
+	/// Static helpers for the app's link rewriting, list packing, parameter-string parsing and
+	/// section titles.
+	/// </summary>
+	public class Utils
+	{
+		public Utils()
+		{ }
+
+		/// <summary>
+		/// Both checks run on the original url, so a link holding both host names gets the embed
+		/// prefix twice. Any other url, or one in a different scheme or host form, keeps its query
+		/// text after the prefix.
+		/// </summary>
+		public static string convertVideoYoutubeLink(string oldurl)
+		{
+			string newurl = oldurl;
+			if (oldurl.Contains("youtu.be"))
+			{
+				newurl = newurl.Replace("https://youtu.be/", "");
+				newurl = "https://www.youtube.com/embed/" + newurl;
+			}
+
+			if (oldurl.Contains("youtube.com"))
+			{
+				newurl = newurl.Replace("https://www.youtube.com/watch?v=", "");
+				newurl = "https://www.youtube.com/embed/" + newurl;
+			}
+
+			return newurl;
+		}
+
+		/// <summary>
+		/// Format is "N,H,F;" per item. Split always returns at least one element, so the null
+		/// branch is never reached and empty input yields an empty list.
+		/// </summary>
+		public static System.Collections.Generic.List<Images> stringToImages(string str)
+		{
+			System.Collections.Generic.List<Images> list = new System.Collections.Generic.List<Images>();
+			string[] array = str.Split(new char[]{';'});
+			bool flag = array.Length != 0;
+			if (flag)
+			{
+				for (int i = 0; i < array.Length; i++)
+				{
+					// Entries without exactly three comma parts are dropped silently, so a value
+					// that itself contains a comma is lost.
+					bool flag2 = array[i] != "" && array[i].Split(new char[]{','}).Length == 3;
+					if (flag2)
+					{
+						string[] array2 = array[i].Split(new char[]{','});
+						Images images = new Images();
+						images.N = array2[0];
+						images.H = array2[1];
+						images.F = array2[2];
+						list.Add(images);
+					}
+				}
+			}
+			else
+			{
+				list = null;
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// Inverse of stringToImages. Null entries are skipped, a null list throws, and commas in
+		/// values are not escaped, so they will not round-trip.
+		/// </summary>
+		public static string ImagesToString(System.Collections.Generic.List<Images> l)
+		{
+			string text = "";
+			bool flag = l.Count > 0;
+			if (flag)
+			{
+				for (int i = 0; i < l.Count; i++)
+				{
+					bool flag2 = l[i] != null;
+					if (flag2)
+					{
+						text = string.Concat(new object[]
+						{
+							text,
+							l[i].N,
+							",",
+							l[i].H,
+							",",
+							l[i].F,
+							";"
+						});
+					}
+				}
+			}
+			else
+			{
+				text = "";
+			}
+			return text;
+		}
+
+		/// <summary>
+		/// Same "D,H,URL;" format as the image list. A URL with a comma in it makes four parts, so
+		/// that entry is discarded.
+		/// </summary>
+		public static System.Collections.Generic.List<Videos> stringToVideos(string str)
+		{
+			System.Collections.Generic.List<Videos> list = new System.Collections.Generic.List<Videos>();
+			string[] array = str.Split(new char[]{';'});
+			bool flag = array.Length != 0;
+			if (flag)
+			{
+				for (int i = 0; i < array.Length; i++)
+				{
+					bool flag2 = array[i] != "" && array[i].Split(new char[]{','}).Length == 3;
+					if (flag2)
+					{
+						string[] array2 = array[i].Split(new char[]{','});
+						Videos videos = new Videos();
+						videos.D = array2[0];
+						videos.H = array2[1];
+						videos.URL = array2[2];
+						list.Add(videos);
+					}
+				}
+			}
+			else
+			{
+				list = null;
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// Each item ends with ';', e.g. one video gives "d,h,u;". The trailing empty piece is
+		/// ignored when parsed back.
+		/// </summary>
+		public static string VideosToString(System.Collections.Generic.List<Videos> l)
+		{
+			string text = "";
+			bool flag = l.Count > 0;
+			if (flag)
+			{
+				for (int i = 0; i < l.Count; i++)
+				{
+					bool flag2 = l[i] != null;
+					if (flag2)
+					{
+						text = string.Concat(new object[]
+						{
+							text,
+							l[i].D,
+							",",
+							l[i].H,
+							",",
+							l[i].URL,
+							";"
+						});
+					}
+				}
+			}
+			else
+			{
+				text = "";
+			}
+			return text;
+		}
+
+		/// <summary>
+		/// Treats null, JSON null, empty arrays, empty objects and empty strings as empty. Zero,
+		/// false and whitespace strings count as present.
+		/// </summary>
+		public static bool MyIsNullOrEmpty(JToken token)
+		{
+			return token == null || (token.Type == JTokenType.Array && !token.HasValues) || (token.Type == JTokenType.Object && !token.HasValues) || (token.Type == JTokenType.String && string.IsNullOrEmpty(token.ToString())) || token.Type == JTokenType.Null;
+		}
+
+		/// <summary>
+		/// Reads "Cycle=n" from a ';'-separated string. The last match wins; unknown numbers keep
+		/// the earlier result, and bad input or a null param falls back to CycleMaternelle.
+		/// </summary>
+		public static Cycles GetCycles(string param, int lang)
+		{
+			Cycles result = Cycles.CycleMaternelle;
+			try
+			{
+				string[] array = param.Split(new char[]{';'});
+				for (int i = 0; i < array.Length; i++)
+				{
+					bool flag = array[i].Contains("Cycle");
+					if (flag)
+					{
+						string[] array2 = array[i].Split(new char[]{'='});
+						bool flag2 = array2.Length > 1;
+						if (flag2)
+						{
+							string text = array2[1];
+							bool flag3 = text != "";
+							if (flag3)
+							{
+								// int.Parse throws on non-numeric text, and the catch then
+								// discards any cycle found earlier.
+								switch (int.Parse(text))
+								{
+								case 0:
+									result = Cycles.CycleMaternelle;
+									break;
+								case 1:
+									result = Cycles.CyclePrimaire;
+									break;
+								case 2:
+									result = Cycles.CycleComplémentaire;
+									break;
+								case 3:
+									result = Cycles.CycleSecondaire;
+									break;
+								}
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.Message.ToString();
+				result = Cycles.CycleMaternelle;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Returns the last "subcategoryid=n" value, or 0 when it is missing or unparsable. The
+		/// match is a substring test on the whole entry.
+		/// </summary>
+		public static int GetSubCategoryId(string param, int lang)
+		{
+			int result = 0;
+			try
+			{
+				string[] array = param.Split(new char[]{';'});
+				for (int i = 0; i < array.Length; i++)
+				{
+					bool flag = array[i].Contains("subcategoryid");
+					if (flag)
+					{
+						string[] array2 = array[i].Split(new char[]{'='});
+						bool flag2 = array2.Length > 1;
+						if (flag2)
+						{
+							string text = array2[1];
+							bool flag3 = text != "";
+							if (flag3)
+							{
+								// Only the text after the first '=' is used, so
+								// "subcategoryid=3=4" reads "3".
+								result = int.Parse(text);
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.Message.ToString();
+				result = 0;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The empty string means the key was not found, while "0" is returned only when parsing
+		/// throws, e.g. for a null param.
+		/// </summary>
+		public static string Getparam(string param, int lang)
+		{
+			string result = "";
+			try
+			{
+				string[] array = param.Split(new char[]{';'});
+				for (int i = 0; i < array.Length; i++)
+				{
+					// A plain substring test, so any entry whose key or value contains "param"
+					// also matches.
+					bool flag = array[i].Contains("param");
+					if (flag)
+					{
+						string[] array2 = array[i].Split(new char[]{'='});
+						bool flag2 = array2.Length > 1;
+						if (flag2)
+						{
+							string text = array2[1];
+							bool flag3 = text != "";
+							if (flag3)
+							{
+								result = text;
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.Message.ToString();
+				result = "0";
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Reads the comma list after the "SaffCat" key; tokens that are not integers are dropped,
+		/// so "1,x,3" gives [1,3].
+		/// </summary>
+		public static int[] GetStafCat(string param, int lang)
+		{
+			string text = "";
+			try
+			{
+				string[] array = param.Split(new char[]{';'});
+				for (int i = 0; i < array.Length; i++)
+				{
+					bool flag = array[i].Contains("SaffCat");
+					if (flag)
+					{
+						string[] array2 = array[i].Split(new char[]{'='});
+						bool flag2 = array2.Length > 1;
+						if (flag2)
+						{
+							string text2 = array2[1];
+							bool flag3 = text2 != "";
+							if (flag3)
+							{
+								text = text2;
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.Message.ToString();
+				text = "0";
+			}
+			string[] array3 = text.Split(new char[]{','});
+			int value = 0;
+			// value is shared by TryParse and select, so this relies on the query filtering and
+			// projecting each element in turn.
+			return (from s in array3
+				where int.TryParse(s, out value)
+				select value).ToArray<int>();
+		}
+
+		/// <summary>
+		/// Same as GetPageIds, but for the "PageIdsfr" key.
+		/// </summary>
+		public static int[] GetPageIdsfr(string param, int lang)
+		{
+			string text = "";
+			try
+			{
+				string[] array = param.Split(new char[]{';'});
+				for (int i = 0; i < array.Length; i++)
+				{
+					bool flag = array[i].Contains("PageIdsfr");
+					if (flag)
+					{
+						string[] array2 = array[i].Split(new char[]{'='});
+						bool flag2 = array2.Length > 1;
+						if (flag2)
+						{
+							string text2 = array2[1];
+							bool flag3 = text2 != "";
+							if (flag3)
+							{
+								text = text2;
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.Message.ToString();
+				text = "0";
+			}
+			string[] array3 = text.Split(new char[]{','});
+			int value = 0;
+			return (from s in array3
+				where int.TryParse(s, out value)
+				select value).ToArray<int>();
+		}
+
+		/// <summary>
+		/// The substring "PageIds" also occurs in "PageIdsfr", so whichever of the two entries
+		/// comes last supplies the ids.
+		/// </summary>
+		public static int[] GetPageIds(string param, int lang)
+		{
+			string text = "";
+			try
+			{
+				string[] array = param.Split(new char[]{';'});
+				for (int i = 0; i < array.Length; i++)
+				{
+					bool flag = array[i].Contains("PageIds");
+					if (flag)
+					{
+						string[] array2 = array[i].Split(new char[]{'='});
+						bool flag2 = array2.Length > 1;
+						if (flag2)
+						{
+							string text2 = array2[1];
+							bool flag3 = text2 != "";
+							if (flag3)
+							{
+								text = text2;
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.Message.ToString();
+				text = "0";
+			}
+			string[] array3 = text.Split(new char[]{','});
+			int value = 0;
+			return (from s in array3
+				where int.TryParse(s, out value)
+				select value).ToArray<int>();
+		}
+
+		/// <summary>
+		/// Resolves only types in this namespace, as Type.GetType without an assembly name searches
+		/// the calling assembly and core library. Returns null when the type is not found.
+		/// </summary>
+		public static Type GetTheType(string classname)
+		{
+			return Type.GetType("torderex.edu.lb." + classname);
+		}
+
+		/// <summary>
+		/// Lang 2 gives the French default and any other value gives English. A non-empty title on
+		/// the main page overrides both; the cast yields null when MainPage is another type, and
+		/// the catch then keeps the default.
+		/// </summary>
+		public static string GetTitleEvents(int Lang)
+		{
+			string text = (Lang == 2) ? "Événements" : "Events";
+			try
+			{
+				bool flag = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).EventsTitle != "";
+				if (flag)
+				{
+					text = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).EventsTitle;
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.Message.ToString();
+			}
+			return text;
+		}
+
+		public static string GetTitleNews(int Lang)
+		{
+			string text = (Lang == 2) ? "Quoi de Neuf" : "News";
+			try
+			{
+				bool flag = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).NewsTitle != "";
+				if (flag)
+				{
+					text = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).NewsTitle;
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.Message.ToString();
+			}
+			return text;
+		}
+
+		public static string GetTitleClubs(int Lang)
+		{
+			string text = (Lang == 2) ? "Clubs et Comités" : "Clubs and Committees";
+			try
+			{
+				bool flag = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ClubsTitle != "";
+				if (flag)
+				{
+					text = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ClubsTitle;
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.Message.ToString();
+			}
+			return text;
+		}
+
+		/// <summary>
+		/// The default does not depend on Lang.
+		/// </summary>
+		public static string GetTitleClassPhotos(int Lang)
+		{
+			string text = "Promotions";
+			try
+			{
+				bool flag = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ClassphotosTitle != "";
+				if (flag)
+				{
+					text = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ClassphotosTitle;
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.Message.ToString();
+			}
+			return text;
+		}
+
+		public static string GetTitleActivities(int Lang)
+		{
+			string text = (Lang == 2) ? "Activités" : "Activities";
+			try
+			{
+				bool flag = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ActivitiesTitle != "";
+				if (flag)
+				{
+					text = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ActivitiesTitle;
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.Message.ToString();
+			}
+			return text;
+		}
+
+		/// <summary>
+		/// Any language other than 1 gets "Tous".
+		/// </summary>
+		public static string GetTous(int Lang)
+		{
+			string result = "Tous";
+			bool flag = Lang == 1;
+			if (flag)
+			{
+				result = "All";
+			}
+			bool flag2 = Lang == 2;
+			if (flag2)
+			{
+				result = "Tous";
+			}
+			return result;
+		}
+	}
+}
