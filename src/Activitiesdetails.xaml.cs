@@ -205,7 +205,7 @@ namespace torderex.edu.lb
                     webview.VerticalOptions = LayoutOptions.FillAndExpand;
                     webview.HorizontalOptions = LayoutOptions.CenterAndExpand;
 
-                    DetailsContent.Children.Insert(i+1, webview);
+                    DetailsContent.Children.Insert(i+2, webview);
                 }
             }
 
@@ -219,7 +219,7 @@ namespace torderex.edu.lb
         {
             InitializeComponent();
             CurrentLanguage = ((MainPage)Application.Current.MainPage).CurrentLanguage;
-            LoadActivitiesFromData(e, menu, 0);
+            LoadActivitiesFromData(e, menu, SubCatId);
         }
         /// <summary>
         /// This replaces Detail with a fresh list page built from currentMenu and SubCategoryId.

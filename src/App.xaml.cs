@@ -1,8 +1,6 @@
 using Acr.UserDialogs;
-using Com.OneSignal; using Com.OneSignal.Abstractions;
-using HtmlLabel.FormsPlugin.Abstractions;
+using Com.OneSignal;
 using torderex.edu.lb.classes;
-using torderex.edu.lb.layout.offline;
 using torderex.edu.lb.pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

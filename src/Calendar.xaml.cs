@@ -10,7 +10,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using torderex.edu.lb.pages;
 using torderex.edu.lb.listview;
-using torderex.edu.lb.db;
 using Acr.UserDialogs;
 
 namespace torderex.edu.lb
@@ -385,7 +384,7 @@ namespace torderex.edu.lb
                     StartTime = args.Appointments[i].StartTime.ToString("g"),
                     EndTime = args.Appointments[i].EndTime.ToString("g"),
                     IsAllDay = args.Appointments[i].IsAllDay,
-                    StartDate = args.Appointments[i].EndTime
+                    StartDate = args.Appointments[i].StartTime
                 });
                 ListHasEvents = true;
             }

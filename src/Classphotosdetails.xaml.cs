@@ -7,7 +7,6 @@ using Acr.UserDialogs;
 using System.Threading.Tasks;
 using FFImageLoading.Forms;
 using LabelHtml.Forms.Plugin.Abstractions;
-using FFImageLoading.Transformations;
 using torderex.edu.lb.pages;
 
 using System.ComponentModel;
@@ -194,7 +193,7 @@ namespace torderex.edu.lb
 		{
 			InitializeComponent();
 			CurrentLanguage = ((MainPage)App.Current.MainPage).CurrentLanguage;
-			LoadClassphotosFromData(e, menu, 0);
+			LoadClassphotosFromData(e, menu, SubCatId);
 		}
 		/// <summary>
 		/// Replaces the detail page with a new album list built from currentMenu and SubCategoryId.

@@ -2,7 +2,6 @@ using FFImageLoading.Forms;
 using LabelHtml.Forms.Plugin.Abstractions;
 using torderex.edu.lb.listview;
 using torderex.edu.lb.pages;
-using torderex.edu.lb.pages.custom;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

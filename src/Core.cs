@@ -40,7 +40,7 @@ namespace torderex.edu.lb
       // is replaced by an array with one entry per returned item.
       CalendarEvents[] events = new CalendarEvents[1];
       //Following this documentation https://developers.google.com/google-apps/calendar/v3/reference/events/list
-      string url_getEvent = "https://www.googleapis.com/calendar/v3/calendars/";
+      string url_getEvent = Constants.GoogleCalendarURL;
 
       string YourGoogleApiKey = "YOUR_GOOGLE_API_KEY";
       // The calendar id becomes a path segment, so it is encoded. Characters such as "@" or "#" in
@@ -433,11 +433,11 @@ namespace torderex.edu.lb
             _notif.Title = (rss[Constants.MyNotificationsRootJson][i]["Title"]).ToString();
             _notif.Message = (rss[Constants.MyNotificationsRootJson][i]["Message"]).ToString();
             _notif.Notificationdate = (rss[Constants.MyNotificationsRootJson][i]["Datecreated"]).ToString();
-            _notif.Newsid = (rss[Constants.AllNotificationsRootJson][i]["Newsid"]).ToString();
-            _notif.Eventid = (rss[Constants.AllNotificationsRootJson][i]["Eventid"]).ToString();
-            _notif.Clubid = (rss[Constants.AllNotificationsRootJson][i]["Clubid"]).ToString();
-            _notif.Classphotosid = (rss[Constants.AllNotificationsRootJson][i]["Classphotosid"]).ToString();
-            _notif.Activityid = (rss[Constants.AllNotificationsRootJson][i]["Activityid"]).ToString();
+            _notif.Newsid = (rss[Constants.MyNotificationsRootJson][i]["Newsid"]).ToString();
+            _notif.Eventid = (rss[Constants.MyNotificationsRootJson][i]["Eventid"]).ToString();
+            _notif.Clubid = (rss[Constants.MyNotificationsRootJson][i]["Clubid"]).ToString();
+            _notif.Classphotosid = (rss[Constants.MyNotificationsRootJson][i]["Classphotosid"]).ToString();
+            _notif.Activityid = (rss[Constants.MyNotificationsRootJson][i]["Activityid"]).ToString();
             notifications[i] = _notif;
           }
         }
@@ -483,11 +483,11 @@ namespace torderex.edu.lb
             _notif.Title = (rss[Constants.MyNotificationsRootJson][i]["Title"]).ToString();
             _notif.Message = (rss[Constants.MyNotificationsRootJson][i]["Message"]).ToString();
             _notif.Notificationdate = (rss[Constants.MyNotificationsRootJson][i]["Datecreated"]).ToString();
-            _notif.Newsid = (rss[Constants.AllNotificationsRootJson][i]["Newsid"]).ToString();
-            _notif.Eventid = (rss[Constants.AllNotificationsRootJson][i]["Eventid"]).ToString();
-            _notif.Clubid = (rss[Constants.AllNotificationsRootJson][i]["Clubid"]).ToString();
-            _notif.Classphotosid = (rss[Constants.AllNotificationsRootJson][i]["Classphotosid"]).ToString();
-            _notif.Activityid = (rss[Constants.AllNotificationsRootJson][i]["Activityid"]).ToString();
+            _notif.Newsid = (rss[Constants.MyNotificationsRootJson][i]["Newsid"]).ToString();
+            _notif.Eventid = (rss[Constants.MyNotificationsRootJson][i]["Eventid"]).ToString();
+            _notif.Clubid = (rss[Constants.MyNotificationsRootJson][i]["Clubid"]).ToString();
+            _notif.Classphotosid = (rss[Constants.MyNotificationsRootJson][i]["Classphotosid"]).ToString();
+            _notif.Activityid = (rss[Constants.MyNotificationsRootJson][i]["Activityid"]).ToString();
             notifications[i] = _notif;
           }
         }

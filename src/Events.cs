@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using Xamarin.Forms;
 
+using torderex.edu.lb.pages;
 namespace torderex.edu.lb
 {
     public class Events

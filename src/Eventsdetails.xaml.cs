@@ -6,7 +6,6 @@ using FFImageLoading.Forms;
 using LabelHtml.Forms.Plugin.Abstractions;
 using torderex.edu.lb.listview;
 using torderex.edu.lb.pages;
-using torderex.edu.lb.Service;
 using Acr.UserDialogs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

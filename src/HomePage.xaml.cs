@@ -7,8 +7,6 @@ using torderex.edu.lb.pages;
 using torderex.edu.lb.listview;
 using System.IO;
 using Acr.UserDialogs;
-using FFImageLoading.Forms.Args;
-using HtmlLabel.Forms.Plugin.Abstractions;
 
 using Syncfusion.SfCalendar.XForms;
 using Syncfusion.SfSchedule.XForms;

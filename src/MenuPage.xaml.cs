@@ -103,6 +103,7 @@ namespace torderex.edu.lb
                 {
                     Grouping<SelectCategory, Menuitem> _group = Categories[i];
                     _group.Clear();
+                    _group.Key.Selected = false;
                     _group.Key.Category.IconSource = "arrowright.png";
 
 

@@ -13,7 +13,6 @@ namespace torderex.edu.lb {
 	using Syncfusion.SfSchedule.XForms;
     using Syncfusion.SfCalendar.XForms;
 	using Com.OneSignal;
-	using Com.OneSignal.Abstractions;
 	using System.Linq;
 
 	using Newtonsoft.Json;

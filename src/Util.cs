@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using torderex.edu.lb.listview;
 using SQLite;
 
+using torderex.edu.lb.pages;
 namespace torderex.edu.lb
 {
     /// <summary>

@@ -12,9 +12,9 @@ using torderex.edu.lb.listview;
 using torderex.edu.lb.pages;
 
 using System.Xml.Serialization;
-using HtmlLabel.Forms.Plugin.Abstractions;
 
 using torderex.edu.lb.extra;
+using Device = torderex.edu.lb.extra.Device;
 
 
 
@@ -407,9 +407,9 @@ namespace torderex.edu.lb
 					// The list reload starts 800 ms after the dialog is hidden.
 					await Task.Delay(800);
 
-					// Type is not stored here, so a later pull-to-refresh uses whatever Type the
-					// page already held.
+					// Type is stored too, so a later pull-to-refresh asks for the same member type.
 					this.MemberId = ret.member.MemberId;
+					this.Type = ret.member.Type;
 					loadnotifications(ret.member.MemberId, ret.member.Type.ToString());
 					
 				}
@@ -466,13 +466,13 @@ namespace torderex.edu.lb
 				if (CurrentLanguage == 1) msglbl.Text = "no data available for the moment";
 				if (CurrentLanguage == 2) msglbl.Text = "aucune donnée disponible pour le moment";
 			}
-			// A single entry whose Status is false carries an error text in its Title. That text
+			// A single entry whose Status is false carries an error text in its Error. That text
 			// is shown instead of the list. An empty result shows the "no data" message and still
 			// reaches the else branch, which binds an empty list.
 			if (notificationslist.Length == 1 && !notificationslist[0].Status)
 			{
 				msglbl.IsVisible = true;
-				msglbl.Text = notificationslist[0].Title;
+				msglbl.Text = notificationslist[0].Error;
 			}
 			else
 			{

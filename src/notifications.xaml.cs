@@ -41,9 +41,6 @@ namespace torderex.edu.lb
             loadnotifications();
             listView.ItemSelected += OnItemSelected;
             listView.Refreshing += OnRefresh;
-            // Replaces the page content with the list alone, so msglbl is no longer in the
-            // displayed layout.
-            Content = listView;
         }
             /// <summary>
             /// Used when opened from a menu entry; the title is built from the entry's category and
@@ -61,7 +58,6 @@ namespace torderex.edu.lb
             loadnotifications();
             listView.ItemSelected += OnItemSelected;
             listView.Refreshing += OnRefresh;
-            Content = listView;
         }
 
         /// <summary>
@@ -106,12 +102,12 @@ namespace torderex.edu.lb
                 msglbl.Text = "no data available for the moment";
             }
 
-            // A single entry with Status false is treated as an error or info message: its Title
+            // A single entry with Status false is treated as an error or info message: its Error
             // is shown instead of a list.
             if (notificationslist.Length == 1 && !notificationslist[0].Status)
             {
                 msglbl.IsVisible = true;
-                msglbl.Text = notificationslist[0].Title;
+                msglbl.Text = notificationslist[0].Error;
             }else
             {
                 for (int i = 0; i < notificationslist.Length; i++)

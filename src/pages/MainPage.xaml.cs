@@ -1,6 +1,7 @@
 namespace torderex.edu.lb.pages
 {
     using System;
+    using pages = torderex.edu.lb;
 
     using Acr.UserDialogs;
 
@@ -92,11 +93,11 @@ namespace torderex.edu.lb.pages
 
 			        // Every branch clears the selection so the same row can be tapped again to
 			        // reload it, and closes the side menu.
-			        if (item.TargetType == typeof(torderex.edu.lb.pages.Administration))
+			        if (item.TargetType == typeof(Administration))
 			        {
 				        String lang = "";
 				        Detail =
-					        new NavigationPage(new torderex.edu.lb.pages.Administration(item, lang))
+					        new NavigationPage(new Administration(item, lang))
 						        ;
                          menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
