@@ -27,7 +27,7 @@ namespace torderex.edu.lb.extra
         /// </summary>
         public static bool IsValidPhone(string phone)
         {
-            return Regex.IsMatch(phone ?? "", @"^\d{6,15}$");
+            return Regex.IsMatch(phone ?? "", @"^\+?\d{6,15}$");
         }
 
         /// <summary>

@@ -1,0 +1,100 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
+
+namespace Phone
+{
+    /// <summary>
+    /// Counts the HTTP requests in flight in this process (HttpClient's own activity), so that the
+    /// phone does not take the app for idle while it waits for the server.
+    /// </summary>
+    static class HttpRequests
+    {
+        static int inFlight;
+        static ActivityListener listener;
+        static readonly object gate = new object();
+
+        public static int InFlight => Volatile.Read(ref inFlight);
+
+        public static void Listen()
+        {
+            lock (gate)
+            {
+                if (listener != null)
+                    return;
+                listener = new ActivityListener
+                {
+                    ShouldListenTo = source => source.Name == "System.Net.Http",
+                    Sample = (ref ActivityCreationOptions<ActivityContext> options) => ActivitySamplingResult.PropagationData,
+                    ActivityStarted = activity =>
+                    {
+                        if (IsRequest(activity))
+                            Interlocked.Increment(ref inFlight);
+                    },
+                    ActivityStopped = activity =>
+                    {
+                        if (IsRequest(activity) && Interlocked.Decrement(ref inFlight) < 0)
+                            Interlocked.Exchange(ref inFlight, 0);
+                    },
+                };
+                ActivitySource.AddActivityListener(listener);
+            }
+        }
+
+        static bool IsRequest(Activity activity) =>
+            activity.OperationName != null && activity.OperationName.EndsWith("HttpRequestOut", StringComparison.Ordinal);
+    }
+
+    /// <summary>
+    /// Counts the short Task.Delay waits pending in this process (at most a few seconds long, as
+    /// in "await Task.Delay(800)" before the app goes on), so that the phone does not take the app
+    /// for idle in the middle of one. Long delays (such as the 25 s request timeouts) do not count.
+    /// Reads the runtime's timer queues; when that is not possible it counts nothing.
+    /// </summary>
+    static class ShortDelays
+    {
+        static readonly Type queueType = typeof(Timer).Assembly.GetType("System.Threading.TimerQueue");
+        static readonly Type timerType = typeof(Timer).Assembly.GetType("System.Threading.TimerQueueTimer");
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+        static readonly PropertyInfo instances = queueType?.GetProperty("Instances", Any);
+        static readonly MethodInfo timersOf = queueType?.GetMethod("GetTimersForDebugger", Any);
+        static readonly FieldInfo state = timerType?.GetField("_state", Any);
+        static readonly FieldInfo dueTime = timerType?.GetField("_dueTime", Any);
+        static readonly FieldInfo canceled = timerType?.GetField("_canceled", Any);
+        static bool broken = instances == null || timersOf == null || state == null || dueTime == null || canceled == null;
+
+        public static int Pending(TimeSpan longest)
+        {
+            if (broken)
+                return 0;
+            try
+            {
+                int count = 0;
+                foreach (object queue in (Array)instances.GetValue(null))
+                {
+                    if (queue == null)
+                        continue;
+                    foreach (object timer in (IEnumerable)timersOf.Invoke(queue, null))
+                    {
+                        if ((bool)canceled.GetValue(timer))
+                            continue;
+                        object owner = state.GetValue(timer);
+                        if (owner == null || !owner.GetType().Name.Contains("DelayPromise"))
+                            continue;
+                        uint due = (uint)dueTime.GetValue(timer);
+                        if (due != uint.MaxValue && due <= longest.TotalMilliseconds)
+                            count++;
+                    }
+                }
+                return count;
+            }
+            catch (Exception)
+            {
+                broken = true;
+                return 0;
+            }
+        }
+    }
+}
