@@ -62,7 +62,8 @@ namespace tests
         public string Open(string group, string item)
         {
             Run("menu");
-            Tap(group);
+            if (!Regex.IsMatch(Screen, @"\[\d+\] " + Regex.Escape(item)))
+                Tap(group);
             return Tap(item);
         }
 
