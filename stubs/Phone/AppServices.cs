@@ -1,3 +1,4 @@
+// Stand-in for the phone (stubs/Phone): the app's platform services, IPathManager (the database folder, errors printed) and IDownloader (an HTTP download).
 using System;
 using System.IO;
 using System.Net.Http;

@@ -1,3 +1,4 @@
+// Stand-in for the phone (stubs/Phone): what tells the phone that the app is still busy (HTTP requests in flight, short Task.Delay waits).
 using System;
 using System.Collections;
 using System.Diagnostics;

@@ -1,3 +1,4 @@
+// Stand-in for the phone (stubs/Phone): the phone's single main thread and its SynchronizationContext.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;

@@ -1,3 +1,4 @@
+// Stand-in for the phone (stubs/Phone): the phone's output, kept for the screen and the tests.
 using System;
 using System.IO;
 using System.Text;

@@ -1,3 +1,4 @@
+// Stand-in for the phone (stubs/Phone): starts Xamarin.Forms and the app, runs the commands and prints the screen.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,3 +1,4 @@
+// Stand-in for the phone (stubs/Phone): Xamarin.Forms' platform services, with no renderer.
 using System;
 using System.Collections.Generic;
 using System.IO;

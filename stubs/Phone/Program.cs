@@ -1,3 +1,4 @@
+// Stand-in for the phone (stubs/Phone): the command line.
 using System;
 using System.IO;
 using System.Text;

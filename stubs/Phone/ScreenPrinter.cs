@@ -1,3 +1,4 @@
+// Stand-in for the phone (stubs/Phone): the text screen: the current page's visible elements, numbered where the user can act.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+// Stand-in for the school's web service and Google Calendar (stubs/SchoolServer): the server itself (see Program.cs).
 using System.Globalization;
 using System.Net;
 using System.Text;
