@@ -20,11 +20,15 @@ namespace torderex.edu.lb
             OneSignal.Current.IdsAvailable((playerid, pushtoken) => player.TrySetResult(playerid));
             string playerid = await player.Task;
             await Core.register(deviceid, playerid, extra.Device.platfrom(), extra.Device.nameversion());
-            if (db.GetSettings().Count == 0)
-                db.SaveSettings(new Settings { DeviceId = deviceid, PlayerId = playerid, LanguageId = 1, DateCreated = DateTime.Now });
+            var settings = db.GetSettings();
+            if (settings.Count == 0)
+            {
+                settings.Add(new Settings { DeviceId = deviceid, PlayerId = playerid, LanguageId = 1, DateCreated = DateTime.Now });
+                db.SaveSettings(settings[0]);
+            }
             var profiles = db.GetUserProfile();
             UserProfile member = profiles.Count > 0 ? profiles[0] : new UserProfile { MemberId = -1 };
-            int lang = db.GetSettings()[0].LanguageId;
+            int lang = settings[0].LanguageId;
             return new App(member, lang == 0 ? 1 : lang);
         }
     }
