@@ -278,10 +278,7 @@ namespace Phone
                 case "button":
                     if (action.Element is VisualElement visual && !visual.IsEnabled)
                         throw new CommandException("[" + action.Number + "] is disabled");
-                    if (action.Element is Button button)
-                        button.SendClicked();
-                    else if (action.Element is ImageButton imageButton)
-                        imageButton.SendClicked();
+                    ((Button)action.Element).SendClicked();
                     return;
                 case "tap":
                     var view = (View)action.Element;
@@ -290,19 +287,6 @@ namespace Phone
                     return;
                 case "row":
                     action.List.NotifyRowTapped(action.Group, action.Row, action.Cell);
-                    return;
-                case "switch":
-                    var toggle = (Xamarin.Forms.Switch)action.Element;
-                    toggle.IsToggled = !toggle.IsToggled;
-                    return;
-                case "checkbox":
-                    ((CheckBox)action.Element).IsChecked = !((CheckBox)action.Element).IsChecked;
-                    return;
-                case "toolbar":
-                    ((IMenuItemController)action.Element).Activate();
-                    return;
-                case "tab":
-                    ((MultiPage<Page>)action.Element).CurrentPage = action.Page;
                     return;
                 case "control":
                     if (argument == null || !DateTime.TryParse(argument, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date))
@@ -320,27 +304,6 @@ namespace Phone
             {
                 case InputView input:
                     input.Text = text;
-                    return;
-                case Picker picker:
-                    var items = ScreenPrinter.PickerItems(picker);
-                    int index = items.FindIndex(i => string.Equals(i, text, StringComparison.OrdinalIgnoreCase));
-                    if (index < 0 && int.TryParse(text, out int number) && number >= 1 && number <= items.Count)
-                        index = number - 1;
-                    if (index < 0)
-                        throw new CommandException("no \"" + text + "\" in [" + action.Number + "]");
-                    picker.SelectedIndex = index;
-                    return;
-                case DatePicker datePicker:
-                    datePicker.Date = DateTime.Parse(text, CultureInfo.InvariantCulture);
-                    return;
-                case TimePicker timePicker:
-                    timePicker.Time = TimeSpan.Parse(text, CultureInfo.InvariantCulture);
-                    return;
-                case Slider slider:
-                    slider.Value = double.Parse(text, CultureInfo.InvariantCulture);
-                    return;
-                case Stepper stepper:
-                    stepper.Value = double.Parse(text, CultureInfo.InvariantCulture);
                     return;
                 default:
                     throw new CommandException("[" + action.Number + "] takes no typing: use tap " + action.Number);

@@ -183,9 +183,6 @@ namespace Phone
                     return new SizeRequest(new Size(width, 200));
                 case ActivityIndicator _:
                     return new SizeRequest(new Size(40, 40));
-                case Switch _:
-                case CheckBox _:
-                    return new SizeRequest(new Size(48, 32));
                 default:
                     if (view is View && !(view is Layout))
                         return new SizeRequest(new Size(Math.Min(width, 100), 40));

@@ -15,9 +15,8 @@ namespace Phone
     public sealed class Actionable
     {
         public int Number;
-        /// <summary>button, entry, editor, search, switch, checkbox, picker, date, time, slider,
-        /// tap (a view with a TapGestureRecognizer), row, control (a stand-in with Tap(date)),
-        /// toolbar, tab.</summary>
+        /// <summary>button, entry, editor, tap (a view with a TapGestureRecognizer), row, control
+        /// (a stand-in with Tap(date)).</summary>
         public string Kind;
         public Element Element;
         /// <summary>The list view a row belongs to (also set for elements inside a list).</summary>
@@ -25,8 +24,6 @@ namespace Phone
         public int Group;
         public int Row;
         public Cell Cell;
-        /// <summary>For a tab: the page to show.</summary>
-        public Page Page;
     }
 
     /// <summary>
@@ -71,30 +68,11 @@ namespace Phone
 
         void PrintPageBody(Page page, int indent)
         {
-            foreach (var item in page.ToolbarItems)
-            {
-                if (!item.IsEnabled)
-                    continue;
-                int n = Add(new Actionable { Kind = "toolbar", Element = item });
-                Line(indent, "[" + n + "] toolbar: " + item.Text);
-            }
             switch (page)
             {
                 case ContentPage content:
                     if (content.Content != null)
                         Block(content.Content, indent);
-                    break;
-                case MultiPage<Page> multi:
-                    var tabs = new List<string>();
-                    foreach (var child in multi.Children)
-                    {
-                        int n = Add(new Actionable { Kind = "tab", Page = child, Element = multi });
-                        string name = child.Title ?? child.GetType().Name;
-                        tabs.Add("[" + n + "] " + (child == multi.CurrentPage ? "*" + name + "*" : name));
-                    }
-                    Line(indent, "tabs: " + string.Join(" | ", tabs));
-                    if (multi.CurrentPage != null)
-                        PrintPageBody(multi.CurrentPage, indent);
                     break;
                 case NavigationPage nav:
                     if (nav.CurrentPage != null)
@@ -280,14 +258,6 @@ namespace Phone
                     AddText(parts, textCell.Text);
                     AddText(parts, textCell.Detail);
                     break;
-                case SwitchCell switchCell:
-                    AddText(parts, switchCell.Text);
-                    parts.Add(switchCell.On ? "on" : "off");
-                    break;
-                case EntryCell entryCell:
-                    AddText(parts, entryCell.Label);
-                    parts.Add("entry: " + Field(entryCell.Text, entryCell.Placeholder));
-                    break;
                 default:
                     AddText(parts, cell?.BindingContext?.ToString());
                     break;
@@ -366,10 +336,6 @@ namespace Phone
                     kind = "button";
                     s = "button: " + (button.Text ?? "") + (button.IsEnabled ? "" : " (disabled)");
                     break;
-                case ImageButton imageButton:
-                    kind = "button";
-                    s = "button: image: " + Source(imageButton.Source);
-                    break;
                 case Entry entry:
                     kind = "entry";
                     s = "entry: " + Field(entry.Text, entry.Placeholder);
@@ -377,42 +343,6 @@ namespace Phone
                 case Editor editor:
                     kind = "editor";
                     s = "editor: " + Field(editor.Text, editor.Placeholder);
-                    break;
-                case SearchBar search:
-                    kind = "search";
-                    s = "search: " + Field(search.Text, search.Placeholder);
-                    break;
-                case Switch sw:
-                    kind = "switch";
-                    s = "switch: " + (sw.IsToggled ? "on" : "off");
-                    break;
-                case CheckBox check:
-                    kind = "checkbox";
-                    s = "checkbox: " + (check.IsChecked ? "on" : "off");
-                    break;
-                case Picker picker:
-                    kind = "picker";
-                    var options = PickerItems(picker);
-                    string chosen = picker.SelectedIndex >= 0 && picker.SelectedIndex < options.Count
-                        ? options[picker.SelectedIndex]
-                        : "(" + (picker.Title ?? "none") + ")";
-                    s = "picker: " + chosen + " [" + string.Join(" / ", options) + "]";
-                    break;
-                case DatePicker date:
-                    kind = "date";
-                    s = "date: " + date.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                    break;
-                case TimePicker time:
-                    kind = "time";
-                    s = "time: " + time.Time.ToString(@"hh\:mm", CultureInfo.InvariantCulture);
-                    break;
-                case Slider slider:
-                    kind = "slider";
-                    s = "slider: " + slider.Value.ToString(CultureInfo.InvariantCulture);
-                    break;
-                case Stepper stepper:
-                    kind = "slider";
-                    s = "stepper: " + stepper.Value.ToString(CultureInfo.InvariantCulture);
                     break;
                 case Image image:
                     if (image.Source == null)
@@ -479,24 +409,6 @@ namespace Phone
 
         static string Field(string value, string placeholder) =>
             string.IsNullOrEmpty(value) ? (string.IsNullOrEmpty(placeholder) ? "" : "(" + placeholder + ")") : OneLine(value);
-
-        internal static List<string> PickerItems(Picker picker)
-        {
-            var result = new List<string>();
-            if (picker.ItemsSource != null)
-            {
-                foreach (object item in picker.ItemsSource)
-                {
-                    string s = null;
-                    if (picker.ItemDisplayBinding is Binding binding && !string.IsNullOrEmpty(binding.Path) && item != null)
-                        s = item.GetType().GetProperty(binding.Path)?.GetValue(item)?.ToString();
-                    result.Add(s ?? item?.ToString() ?? "");
-                }
-            }
-            else
-                result.AddRange(picker.Items);
-            return result;
-        }
 
         internal static string Source(ImageSource source)
         {
