@@ -34,5 +34,22 @@ namespace tests
             app.Tap("Sign");
             Assert.Contains("button: Register", app.Open("School life", "Register / my profile"));
         }
+
+        [Fact]
+        public void ANewPhoneBecomesAFamilyAndGetsTheFamiliesNotifications()
+        {
+            using var app = new SchoolApp();
+            app.Open("School life", "Register / my profile");
+            app.Run("type 6 +9613100299");
+            app.Tap("Request Code");
+            app.Run("type 1 Maya Nassar");
+            app.Run("type 2 maya@home.example");
+            app.Run("type 3 +9613100299");
+            app.Run("type 4 " + Regex.Match(app.ServerLog.ToString(), @"SMS to \+9613100299: code (\d+)").Groups[1].Value);
+            app.Tap("button: Register");
+            Assert.Contains("1001", app.Screen);
+            Assert.Contains("Parents' meeting", app.Screen);
+            Assert.DoesNotContain("Staff meeting", app.Screen);
+        }
     }
 }

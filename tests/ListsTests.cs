@@ -35,5 +35,39 @@ namespace tests
             app.Restart();
             Assert.Contains("Second term report cards", app.Open("School life", "All news"));
         }
+
+        [Fact]
+        public void AnEventsCategoryListsOnlyItsEventsAndOpensTheirDetails()
+        {
+            using var app = new SchoolApp();
+            app.Open("School life", "Cultural outings");
+            Assert.Contains("Trip to the cedars", app.Screen);
+            Assert.DoesNotContain("Christmas concert", app.Screen);
+            Assert.Contains("Departure at 8:00 from the school gate", app.Tap("Trip to the cedars"));
+            Assert.Contains("Total: 1 Page 1 / 1", app.Tap("Go back"));
+            Assert.Contains("Christmas concert", app.Open("School life", "All events"));
+        }
+
+        [Fact]
+        public void ClubsLoadTheirNextPageAndOpenItsDetails()
+        {
+            using var app = new SchoolApp();
+            app.Open("School life", "Clubs and committees");
+            Assert.Contains("Robotics club", app.Screen);
+            Assert.Contains("Page 2 / 2", app.Tap("Load more"));
+            Assert.DoesNotContain("Robotics club", app.Screen);
+            Assert.Contains("Former pupils of all generations are welcome.", app.Tap("Alumni committee"));
+        }
+
+        [Fact]
+        public void ClassPhotosOpenTheirDetailsAndComeFromTheCacheWhenTheServerIsDown()
+        {
+            using var app = new SchoolApp();
+            app.Open("School life", "Class photos");
+            Assert.Contains("Class photo of EB1A, school year 2026-2027.", app.Tap("EB1A class photo"));
+            app.StopServer();
+            app.Restart();
+            Assert.Contains("Photo de classe EB1B", app.Open("School life", "Class photos"));
+        }
     }
 }

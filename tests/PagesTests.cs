@@ -45,7 +45,7 @@ namespace tests
         }
 
         [Fact]
-        public void StaffListsShowTheMenusCategoriesInTheCurrentLanguage()
+        public void StaffListsShowTheMenusCategoriesAndComeFromTheCacheWhenTheServerIsDown()
         {
             using var app = new SchoolApp();
             app.Open("Our school", "Teachers");
@@ -57,6 +57,8 @@ namespace tests
             Assert.Contains("Secretary", app.Screen);
             Assert.Contains("secretariat@college.example", app.Screen);
             Assert.DoesNotContain("Rita Haddad", app.Screen);
+            app.StopServer();
+            Assert.Contains("Rita Haddad", app.Open("Our school", "Teachers"));
         }
     }
 }

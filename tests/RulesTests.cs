@@ -1,4 +1,10 @@
 using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Phone;
 using torderex.edu.lb;
 using torderex.edu.lb.extra;
 using Xunit;
@@ -42,8 +48,67 @@ namespace tests
             Assert.Equal(new[] { 7, 8 }, Utils.GetPageIds("PageIdsfr=9,10;PageIds=7,8", 1));
             Assert.Equal(new[] { 9, 10 }, Utils.GetPageIdsfr("PageIdsfr=9,10;PageIds=7,8", 2));
             Assert.Equal(Cycles.CycleComplémentaire, Utils.GetCycles("Cycle=2", 1));
+            Assert.Equal(Cycles.CycleMaternelle, Utils.GetCycles("Cycle=x", 1));
+            Assert.Equal(2, Utils.GetSubCategoryId("subcategoryid=2", 1));
+            Assert.Equal(0, Utils.GetSubCategoryId("subcategoryid=x", 1));
+            Assert.Equal("news", Utils.Getparam("Cycle=1;param=news", 1));
+            Assert.Equal("", Utils.Getparam("Cycle=1", 1));
             Assert.Equal(Section.C, ClassSections.getSection("C"));
             Assert.Equal(Cycles.CycleSecondaire, ClassSections.getCycle("3"));
+        }
+
+        [Fact]
+        public void OnlyANewerVersionForThisPlatformBringsTheUpdatePrompt()
+        {
+            Xamarin.Forms.Device.PlatformServices = new PhonePlatformServices();
+            var home = new HomepageService();
+            Assert.True(Constants.compareVersion(home));
+            home.versionIOS = "2.0";
+            Assert.True(Constants.compareVersion(home));
+            home.versionDroid = "1.0.1";
+            Assert.False(Constants.compareVersion(home));
+            home.versionDroid = "0.9";
+            Assert.True(Constants.compareVersion(home));
+            home.versionDroid = "";
+            Assert.True(Constants.compareVersion(home));
+        }
+
+        [Fact]
+        public async Task CoreReportsAnAnswerWithoutItsRootAndAFailedRequestForEveryKind()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Constants.BaseAddress = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            _ = Task.Run(async () =>
+            {
+                while (true)
+                {
+                    using var client = await listener.AcceptTcpClientAsync();
+                    var stream = client.GetStream();
+                    var request = new StreamReader(stream);
+                    while (!string.IsNullOrEmpty(await request.ReadLineAsync())) { }
+                    var reply = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\nConnection: close\r\n\r\n{}");
+                    await stream.WriteAsync(reply, 0, reply.Length);
+                }
+            });
+            Assert.Equal("no news found:", (await Core.GetNews(1, 0, 0, "1")).Error);
+            Assert.Equal("no events found:", (await Core.GetEvents(1, 0, 0, "1")).Error);
+            Assert.Equal("no activities found:", (await Core.GetActivities(1, 0, 0, "1")).Error);
+            Assert.Equal("no classphotos found:", (await Core.GetClassPhotos(1, 0, 0, "1")).Error);
+            Assert.Equal("no clubs found:", (await Core.GetClubs(1, 0, 0, "1")).Error);
+            Assert.Equal("no staff data found:", (await Core.GetStaff())[0].Error);
+            Assert.Equal("no page data found:", (await Core.GetPage(1))[0].Error);
+            Assert.Equal("no notifications found:", (await Core.GetNotifications())[0].Error);
+            Assert.Equal("no notifications found:", (await Core.GetMemberNotifications("1", "Family"))[0].Error);
+            Assert.Equal("no notifications found:", (await Core.GetStaffNotifications("503", "Staff"))[0].Error);
+            Assert.Equal("no menu data found:", (await Core.GetMenu(1)).error);
+            listener.Stop();
+            var news = await Core.GetNews(1, 0, 0, "1");
+            Assert.False(news.Status);
+            Assert.NotEqual("no news found:", news.Error);
+            Assert.False((await Core.GetStaff())[0].Status);
+            Assert.False((await Core.GetNotifications())[0].Status);
+            Assert.False((await Core.GetMenu(1)).status);
         }
     }
 }

@@ -383,6 +383,7 @@ namespace Phone
         public async Task<bool> WaitIdleAsync()
         {
             var clock = Stopwatch.StartNew();
+            bool idleBefore = false;
             while (!Loop.IsStopped)
             {
                 bool answering = UserDialogs.PendingConfirms > 0;
@@ -394,8 +395,10 @@ namespace Phone
                     || ShortDelays.Pending(ShortDelay) > 0
                     || Loop.Pending > 0
                     || Loop.SinceLastActivity < QuietTime;
-                if (!busy)
+                // Idle twice in a row, so that a wait finishing on another thread in between is seen.
+                if (!busy && idleBefore)
                     return true;
+                idleBefore = !busy;
                 if (clock.Elapsed > MaxWait)
                     return false;
                 await Task.Delay(20).ConfigureAwait(false);
