@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace Phone
 {
@@ -67,8 +68,8 @@ namespace Phone
         static readonly FieldInfo state = timerType?.GetField("_state", Any);
         static readonly FieldInfo dueTime = timerType?.GetField("_dueTime", Any);
         static readonly FieldInfo canceled = timerType?.GetField("_canceled", Any);
-        static readonly FieldInfo waiter = typeof(System.Threading.Tasks.Task).GetField("m_continuationObject", Any);
-        static readonly HashSet<System.Threading.Tasks.Task> seen = new HashSet<System.Threading.Tasks.Task>();
+        static readonly FieldInfo waiter = typeof(Task).GetField("m_continuationObject", Any);
+        static readonly HashSet<Task> seen = new HashSet<Task>();
         static bool broken = instances == null || timersOf == null || state == null || dueTime == null || canceled == null || waiter == null;
 
         public static int Pending(TimeSpan longest)
@@ -76,38 +77,40 @@ namespace Phone
             if (broken)
                 return 0;
             lock (seen)
-            try
             {
-                foreach (object queue in (Array)instances.GetValue(null))
+                try
                 {
-                    if (queue == null)
-                        continue;
-                    // The queue's timers change under its own lock; walking them outside it can
-                    // miss some.
-                    lock (queue)
+                    foreach (object queue in (Array)instances.GetValue(null))
                     {
-                        foreach (object timer in (IEnumerable)timersOf.Invoke(queue, null))
+                        if (queue == null)
+                            continue;
+                        // The queue's timers change under its own lock; walking them outside it can
+                        // miss some.
+                        lock (queue)
                         {
-                            if ((bool)canceled.GetValue(timer))
-                                continue;
-                            object owner = state.GetValue(timer);
-                            if (owner == null || !owner.GetType().Name.Contains("DelayPromise") || AwaitedByTheRuntimeOrNothing(waiter.GetValue(owner)))
-                                continue;
-                            uint due = (uint)dueTime.GetValue(timer);
-                            if (due != uint.MaxValue && due <= longest.TotalMilliseconds)
-                                seen.Add((System.Threading.Tasks.Task)owner);
+                            foreach (object timer in (IEnumerable)timersOf.Invoke(queue, null))
+                            {
+                                if ((bool)canceled.GetValue(timer))
+                                    continue;
+                                object owner = state.GetValue(timer);
+                                if (owner == null || !owner.GetType().Name.Contains("DelayPromise") || AwaitedByTheRuntimeOrNothing(waiter.GetValue(owner)))
+                                    continue;
+                                uint due = (uint)dueTime.GetValue(timer);
+                                if (due != uint.MaxValue && due <= longest.TotalMilliseconds)
+                                    seen.Add((Task)owner);
+                            }
                         }
                     }
+                    // A delay that has left its queue still counts until it has completed: its timer
+                    // may fire a moment later on another thread.
+                    seen.RemoveWhere(delay => delay.IsCompleted);
+                    return seen.Count;
                 }
-                // A delay that has left its queue still counts until it has completed: its timer
-                // may fire a moment later on another thread.
-                seen.RemoveWhere(delay => delay.IsCompleted);
-                return seen.Count;
-            }
-            catch (Exception)
-            {
-                broken = true;
-                return 0;
+                catch (Exception)
+                {
+                    broken = true;
+                    return 0;
+                }
             }
         }
 

@@ -73,22 +73,11 @@ namespace Phone
         /// <summary>Runs the action on the main thread; the task ends when it has run.</summary>
         public Task Invoke(Action action)
         {
-            var done = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-            Post(_ =>
+            return InvokeAsync(() =>
             {
-                try
-                {
-                    action();
-                    done.TrySetResult(true);
-                }
-                catch (Exception e)
-                {
-                    done.TrySetException(e);
-                }
-            }, null);
-            if (IsStopped)
-                done.TrySetCanceled();
-            return done.Task;
+                action();
+                return Task.FromResult(true);
+            });
         }
 
         /// <summary>Starts the async function on the main thread; the task is the function's own.</summary>
