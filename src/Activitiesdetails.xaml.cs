@@ -70,7 +70,7 @@ namespace torderex.edu.lb
             try
             {
                 // The loader is hidden before anything else, so the mask cannot stay up if a later
-                // step throws into the swallowing catch.
+                // step throws into the catch, which shows the error.
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
               // The back button uses this fallback menu, since a load by id brings no menu of its
               // own.
@@ -129,7 +129,7 @@ namespace torderex.edu.lb
             }
             catch (Exception ex)
             {
-                ex.Message.ToString();
+                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString(), null, null);
             }
         }
         public void LoadActivitiesFromData(Activities e, Menuitem menu, int SubCatId)
@@ -147,9 +147,9 @@ namespace torderex.edu.lb
             helplbl.Text = UiLang.CloseHelpText(CurrentLanguage);
 
             List<ImagesList> list = new List<ImagesList>();
-            // Images are paired two per row, so 5 images give rows (0,1), (2,3) and (4,null). A
-            // row is skipped when its first name is empty, and its second image is dropped with
-            // it.
+            // Images are paired two per row, so 5 images give rows (0,1), (2,3) and (4,null).
+            // Images with an empty name are left out first, so they take no place in a row.
+            e.images.RemoveAll(x => x.N == "");
             for (int i = 0; i < e.images.Count; i+=2)
             {
                 if (e.images[i].N != "")
@@ -186,6 +186,7 @@ namespace torderex.edu.lb
             dateLabel.Text = "Date : "+e.ADate;
             DetailsContent.Children.Insert(1, dateLabel);
 
+            int videoIndex = 2;
             for (int i = 0; i < e.videos.Count; i++)
             {
                 // Null, empty and the literal string "Null" are skipped.
@@ -205,7 +206,7 @@ namespace torderex.edu.lb
                     webview.VerticalOptions = LayoutOptions.FillAndExpand;
                     webview.HorizontalOptions = LayoutOptions.CenterAndExpand;
 
-                    DetailsContent.Children.Insert(i+2, webview);
+                    DetailsContent.Children.Insert(videoIndex++, webview);
                 }
             }
 
@@ -230,7 +231,7 @@ namespace torderex.edu.lb
             ((MainPage)Application.Current.MainPage).Detail = new NavigationPage(new activities(currentMenu, SubCategoryId, ""));
         }
 
-        void OnTapGestureRecognizerTapped(object sender, EventArgs args)
+        async void OnTapGestureRecognizerTapped(object sender, EventArgs args)
         {
             try
             {
@@ -240,7 +241,7 @@ namespace torderex.edu.lb
                 // Clearing first turns the assignment below into a real change even when the same
                 // image is tapped twice, so the preview reloads.
                 PreviewImage.Source = null;
-                Task.Delay(200);
+                await Task.Delay(200);
                 PreviewImage.Source = ima.Source;
                 // In preview mode the overlay shows and the main layout hides, and OnCloseClicked
                 // undoes all three.

@@ -239,7 +239,7 @@ namespace torderex.edu.lb
             }
             catch (Exception ex)
             {
-                var ti = ex.Message.ToString();
+                UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
             }
             c.VerticalOptions = LayoutOptions.FillAndExpand;
             c.HorizontalOptions = LayoutOptions.FillAndExpand;
@@ -341,7 +341,7 @@ namespace torderex.edu.lb
             }
             catch (Exception ex)
             {
-                var ti = ex.Message.ToString();
+                UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
             }
 
             c.VerticalOptions = LayoutOptions.FillAndExpand;

@@ -113,7 +113,7 @@ namespace torderex.edu.lb
 			}
 			catch (Exception ex)
 			{
-				ex.Message.ToString();
+				UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
 			}
 		}
 		public void LoadClassphotosFromData(Classphotos e,Menuitem menu,int SubCatId)
@@ -134,7 +134,8 @@ namespace torderex.edu.lb
 
 			var items = new List<ImagesList>();
 			// Photos are paired two per row, so 5 images give 3 rows and the last row's Image1 is
-			// null. A pair whose first name is empty is skipped whole, second photo included.
+			// null. Photos with an empty name are left out first, so they take no place in a row.
+			e.images.RemoveAll(x => x.N == "");
 			for (int j = 0; j < e.images.Count; j = j + 2)
 			{
 				if (e.images[j].N != "")
@@ -166,6 +167,7 @@ namespace torderex.edu.lb
 			lbl1.Text = "Date : " + e.CDate;
 			DetailsContent.Children.Insert(1, lbl1);
 
+			int videoIndex = 2;
 			for (int i = 0; i < e.videos.Count; i++)
 			{
 				// A URL that is null, empty or the literal text "Null" counts as no video.
@@ -182,8 +184,8 @@ namespace torderex.edu.lb
 								 webview.VerticalOptions = LayoutOptions.FillAndExpand;
 								 webview.HorizontalOptions = LayoutOptions.CenterAndExpand;
 
-					// Videos go after the text at 0 and the date at 1.
-					DetailsContent.Children.Insert(i + 2, webview);
+					// Videos go after the text at 0 and the date at 1, in their order.
+					DetailsContent.Children.Insert(videoIndex++, webview);
 				}
 			}
 			lstView.FindByName<Label>("SmallTextlbl").Text = e.Title;
@@ -202,14 +204,14 @@ namespace torderex.edu.lb
 		{
 			((MainPage)App.Current.MainPage).Detail = new NavigationPage(new classphotos(currentMenu, SubCategoryId, ""));
 		}
-		void OnTapGestureRecognizerTapped(object sender, EventArgs args)
+		async void OnTapGestureRecognizerTapped(object sender, EventArgs args)
 		{
 			try {
 				var img = ((FFImageLoading.Forms.CachedImage)sender);
 
 				PreviewImage.Source = null;
 					
-				Task.Delay(200);
+				await Task.Delay(200);
 				PreviewImage.Source = img.Source;
 				// Preview and content are shown one at a time; OnCloseClicked restores the
 				// content.

@@ -66,7 +66,7 @@ namespace torderex.edu.lb
             try
             {
                 // The loader is hidden before anything else, so the mask cannot stay up if a later
-                // step throws into the swallowing catch.
+                // step throws into the catch, which shows the error.
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                
               // The back button uses this fallback menu, since a load by id brings no menu of its
@@ -122,7 +122,7 @@ namespace torderex.edu.lb
             catch (Exception ex)
             {
 
-                ex.Message.ToString();
+                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString(), null, null);
             }
         }
         public Clubsdetails(Clubs c, Menuitem menu, int SubCatId)
@@ -147,9 +147,9 @@ namespace torderex.edu.lb
             CloseBtn.Clicked += OnCloseClicked;
             helplbl.Text = UiLang.CloseHelpText(CurrentLanguage);
             List<ImagesList> list = new List<ImagesList>();
-            // Images are paired two per row, so 5 images give rows (0,1), (2,3) and (4,null). A
-            // row is skipped when its first name is empty, and its second image is dropped with
-            // it.
+            // Images are paired two per row, so 5 images give rows (0,1), (2,3) and (4,null).
+            // Images with an empty name are left out first, so they take no place in a row.
+            e.images.RemoveAll(x => x.N == "");
             for (int i = 0; i < e.images.Count; i+=2)
             {
                 if (e.images[i].N != "")
@@ -183,6 +183,7 @@ namespace torderex.edu.lb
             dateLabel.Text = "Date : " + e.CDate;
             DetailsContent.Children.Insert(1, dateLabel);
 
+            int videoIndex = 2;
             for (int i = 0; i < e.videos.Count; i++)
             {
                 // Null, empty and the literal string "Null" are skipped.
@@ -202,9 +203,8 @@ namespace torderex.edu.lb
                     webview.VerticalOptions = LayoutOptions.FillAndExpand;
                     webview.HorizontalOptions = LayoutOptions.CenterAndExpand;
 
-                    // Position i + 2 places the first video after the description at 0 and the
-                    // date at 1.
-                    DetailsContent.Children.Insert(i + 2, webview);
+                    // Videos follow the description at 0 and the date at 1, in their order.
+                    DetailsContent.Children.Insert(videoIndex++, webview);
                 }
             }
 
@@ -222,7 +222,7 @@ namespace torderex.edu.lb
             ((MainPage)Application.Current.MainPage).Detail = new NavigationPage(new clubs(currentMenu, SubCategoryId, ""));
         }
 
-        void OnTapGestureRecognizerTapped(object sender, EventArgs args)
+        async void OnTapGestureRecognizerTapped(object sender, EventArgs args)
         {
             try
             {
@@ -233,7 +233,7 @@ namespace torderex.edu.lb
                 // Clearing first turns the assignment below into a real change even when the same
                 // image is tapped twice, so the preview reloads.
                 PreviewImage.Source = null;
-                Task.Delay(200);
+                await Task.Delay(200);
                 PreviewImage.Source = ima.Source;
                 PreviewImage.IsVisible = true;
                 HiddLayout.IsVisible = true;

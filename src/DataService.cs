@@ -17,9 +17,10 @@ namespace torderex.edu.lb
         /// </summary>
         public static async Task<JContainer> GetDataFromService(string queryString)
         {
-            // A new HttpClient is created on every call and is not disposed here.
-            var client = new HttpClient();
-            var response = await client.GetAsync(queryString);
+            // A new HttpClient is created on every call, and it and its response are disposed
+            // when the call ends.
+            using var client = new HttpClient();
+            using var response = await client.GetAsync(queryString);
             JContainer data = null;
 
             if (response != null)

@@ -55,9 +55,9 @@ namespace torderex.edu.lb
             helplbl.Text = UiLang.CloseHelpText(CurrentLanguage);
             List<ImagesList> images = new List<ImagesList>();
            
-            // Images are laid out two per row. Five images give rows (0,1), (2,3) and (4,null). A
-            // row is dropped when its first name is empty, and its second image is dropped with
-            // it.
+            // Images are laid out two per row. Five images give rows (0,1), (2,3) and (4,null).
+            // Images with an empty name are left out first, so they take no place in a row.
+            e.images.RemoveAll(x => x.N == "");
             for (int i = 0; i < e.images.Count; i = i + 2)
             {
                 if (e.images[i].N != "")
@@ -90,6 +90,7 @@ namespace torderex.edu.lb
             L2.Text = "Date : " + e.EDate;
             EventContent.Children.Insert(1, L2);
 
+            int videoIndex = 2;
             for (int i = 0; i < e.videos.Count; i++)
             {           
                 // A URL is skipped when it is null, empty or the literal text "Null".
@@ -107,9 +108,9 @@ namespace torderex.edu.lb
                     wv.HeightRequest = VideoH;
                     wv.VerticalOptions = LayoutOptions.FillAndExpand;
                     wv.HorizontalOptions = LayoutOptions.CenterAndExpand;
-                    // Videos go in from index 2 onward, below the description (0) and the date (1)
-                    // and above the children already declared in XAML.
-                    EventContent.Children.Insert(i+2, wv);
+                    // Videos go in from index 2 onward, in their order, below the description (0)
+                    // and the date (1) and above the children already declared in XAML.
+                    EventContent.Children.Insert(videoIndex++, wv);
                 }            
             }
             lstView.FindByName<Label>("SmallTextlbl").Text = e.Title;
@@ -184,7 +185,7 @@ namespace torderex.edu.lb
             }
             catch (Exception es)
             {
-                es.Message.ToString();
+                UserDialogs.Instance.Alert("error:" + es.Message.ToString());
             }
         }
         private void OnButtonClicked(object sender, EventArgs e)
@@ -197,7 +198,7 @@ namespace torderex.edu.lb
             (Application.Current.MainPage as MainPage).Detail =
             new NavigationPage(new HomePage(CurrentLanguage));
         }
-        void OnTapGestureRecognizerTapped(object sender, EventArgs args)
+        async void OnTapGestureRecognizerTapped(object sender, EventArgs args)
         {
             try
             {
@@ -205,7 +206,7 @@ namespace torderex.edu.lb
                 // layout.
                 var image = ((CachedImage)sender);
                 PreviewImage.Source = null;
-                Task.Delay(200);
+                await Task.Delay(200);
                 PreviewImage.Source = image.Source;
                 PreviewImage.IsVisible = true;
                 HiddLayout.IsVisible = true;

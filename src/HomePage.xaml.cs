@@ -46,7 +46,7 @@ namespace torderex.edu.lb
                 base.OnDisappearing();
             };
 
-            Title = "Page Principale";
+            Title = lang == 1 ? "Homepage" : "Page Principale";
 
             loadhomepage();
         }

@@ -98,7 +98,7 @@ namespace torderex.edu.lb
             }
             catch (Exception e)
             {
-                e.Message.ToString();
+                UserDialogs.Instance.Alert("error:" + e.Message.ToString());
             }
         }
 
@@ -123,10 +123,11 @@ namespace torderex.edu.lb
             List<ImagesList> list = new List<ImagesList>();
 
             // Images are grouped two per row (Image, Image1); with 5 images the rows are (0,1),
-            // (2,3), (4,null).
+            // (2,3), (4,null). Images with an empty name are left out first, so they take no
+            // place in a row.
+            n.images.RemoveAll(x => x.N == "");
             for (int i = 0; i < n.images.Count; i += 2)
             {
-                // An empty name at an even index drops the whole row, including its odd partner.
                 if (n.images[i].N != "")
                 {
                    
@@ -153,7 +154,7 @@ namespace torderex.edu.lb
             myHtml.IsVisible = true;
             myHtml.VerticalOptions = LayoutOptions.StartAndExpand;
             // Fixed order: the HTML body goes at position 0, the date at 1, and videos from
-            // position 2 on.
+            // position 2 on, one after the other.
             EventContent.Children.Insert(0, myHtml);
             var myLabel = new Label();
             myLabel.Margin = new Thickness(padding, 1, padding, 1);
@@ -162,6 +163,7 @@ namespace torderex.edu.lb
             myLabel.Text = "Date : " + n.NDate;
             EventContent.Children.Insert(1, myLabel);
 
+            int videoIndex = 2;
             for (int i = 0; i < n.videos.Count; i++)
             {
                 // The literal text "Null" is treated as a missing URL, the same as null or empty.
@@ -179,7 +181,7 @@ namespace torderex.edu.lb
                     w.VerticalOptions = LayoutOptions.FillAndExpand;
                     w.HorizontalOptions = LayoutOptions.CenterAndExpand;
 
-                    EventContent.Children.Insert(2 + i, w);
+                    EventContent.Children.Insert(videoIndex++, w);
                 }
             }
 
@@ -212,7 +214,7 @@ namespace torderex.edu.lb
             ((MainPage)Application.Current.MainPage).Detail = new NavigationPage(new HomePage(CurrentLanguage));
 
         }
-        void OnTapGestureRecognizerTapped(object sender, EventArgs args)
+        async void OnTapGestureRecognizerTapped(object sender, EventArgs args)
         {
             try
             {
@@ -220,7 +222,7 @@ namespace torderex.edu.lb
                 // The preview takes the tapped image's source and hides the normal content until
                 // it is closed.
                 PreviewImage.Source = null;
-                Task.Delay(200);
+                await Task.Delay(200);
                 PreviewImage.Source = c.Source;
                 PreviewImage.IsVisible = true;
                 HiddLayout.IsVisible = true;

@@ -109,11 +109,10 @@ namespace torderex.edu.lb {
 					String temp = "";
 					if (array2.Length > 1)
 					{
-						// The second ';'-separated piece of the rule is replaced by a bare
-						// separator before the parts are rejoined. With three pieces A;B;C the
-						// join gives "A;C", because Join adds no separator of its own.
-						array2[1] = ";";
-						array1[1] = String.Join("", array2);
+						// The UNTIL piece of the rule is left out wherever it stands, and the
+						// other pieces are rejoined with their separators, so A;UNTIL=..;C gives
+						// "A;C".
+						array1[1] = String.Join(";", array2.Where(p => !p.StartsWith("UNTIL")));
 						// COUNT is added after the existing text, so the final rule holds
 						// INTERVAL=1, the computed COUNT and a trailing ';'.
 						temp = array1[1] + ";INTERVAL=1;COUNT=" + diff + ";";

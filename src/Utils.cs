@@ -15,23 +15,22 @@ namespace torderex.edu.lb
 		{ }
 
 		/// <summary>
-		/// Both checks run on the original url, so a link holding both host names gets the embed
-		/// prefix twice. Any other url, or one in a different scheme or host form, keeps its query
-		/// text after the prefix.
+		/// A youtu.be link or a youtube.com link with a "v=" video id, in any scheme or host form,
+		/// becomes the embed address of that id; any other url, an embed one included, is kept.
 		/// </summary>
 		public static string convertVideoYoutubeLink(string oldurl)
 		{
 			string newurl = oldurl;
-			if (oldurl.Contains("youtu.be"))
+			if (oldurl.Contains("youtu.be/"))
 			{
-				newurl = newurl.Replace("https://youtu.be/", "");
+				newurl = oldurl.Substring(oldurl.IndexOf("youtu.be/") + "youtu.be/".Length).Split('?')[0];
 				newurl = "https://www.youtube.com/embed/" + newurl;
 			}
 
-			if (oldurl.Contains("youtube.com"))
+			var videoId = System.Text.RegularExpressions.Regex.Match(oldurl, "[?&]v=([^&#]+)");
+			if (oldurl.Contains("youtube.com") && videoId.Success)
 			{
-				newurl = newurl.Replace("https://www.youtube.com/watch?v=", "");
-				newurl = "https://www.youtube.com/embed/" + newurl;
+				newurl = "https://www.youtube.com/embed/" + videoId.Groups[1].Value;
 			}
 
 			return newurl;
@@ -397,8 +396,7 @@ namespace torderex.edu.lb
 		}
 
 		/// <summary>
-		/// The substring "PageIds" also occurs in "PageIdsfr", so whichever of the two entries
-		/// comes last supplies the ids.
+		/// Reads the "PageIds=" entry; the French "PageIdsfr=" entry is GetPageIdsfr's.
 		/// </summary>
 		public static int[] GetPageIds(string param, int lang)
 		{
@@ -408,7 +406,7 @@ namespace torderex.edu.lb
 				string[] array = param.Split(new char[]{';'});
 				for (int i = 0; i < array.Length; i++)
 				{
-					bool flag = array[i].Contains("PageIds");
+					bool flag = array[i].Contains("PageIds=");
 					if (flag)
 					{
 						string[] array2 = array[i].Split(new char[]{'='});

@@ -292,7 +292,8 @@ namespace torderex.edu.lb
 			}
 			catch (Exception ex)
 			{
-				var m = ex.Message;
+				HideLoading();
+				UserDialogs.Instance.Alert(ex.Message, CurrentLanguage == 1 ? "Warning" : "Attention", "ok");
 			}
 		}
 
@@ -460,6 +461,7 @@ namespace torderex.edu.lb
 
 			List<Notifications> formnotifications = new List<Notifications>();
 
+			msglbl.IsVisible = false;
 			if (notificationslist.Length == 0)
 			{
 				msglbl.IsVisible = true;

@@ -37,6 +37,7 @@ namespace tests
         {
             var start = new DateTime(2026, 9, 7, 8, 0, 0);
             Assert.Equal("FREQ=WEEKLY;BYDAY=MO;INTERVAL=1;COUNT=5;", ScheduleHelp.HelpRecurense(start, "RRULE:FREQ=WEEKLY;UNTIL=20261005;BYDAY=MO"));
+            Assert.Equal("FREQ=WEEKLY;WKST=SU;BYDAY=MO;INTERVAL=1;COUNT=5;", ScheduleHelp.HelpRecurense(start, "RRULE:FREQ=WEEKLY;WKST=SU;BYDAY=MO;UNTIL=20261005T060000Z"));
             Assert.Equal("", ScheduleHelp.HelpRecurense(start, ""));
             Assert.Equal("", ScheduleHelp.HelpRecurense(start, null));
         }
