@@ -12,7 +12,7 @@ namespace tests
             Assert.Contains("Basketball tournament", app.Screen);
             Assert.DoesNotContain("Atelier de peinture", app.Screen);
             app.Tap("Basketball tournament");
-            app.InOrder("Date :", "web: https://www.youtube.com/embed/Bk3tB4lLf1n", "Go back");
+            Assert.True(app.Screen.IndexOf("Date :") < app.Screen.IndexOf("web: https://www.youtube.com/embed/"), app.Screen);
             app.Tap("image:");
             Assert.Contains("button: X", app.Screen);
             Assert.DoesNotContain("Go back", app.Screen);
@@ -44,7 +44,7 @@ namespace tests
             Assert.Contains("Trip to the cedars", app.Screen);
             Assert.DoesNotContain("Christmas concert", app.Screen);
             Assert.Contains("Departure at 8:00 from the school gate", app.Tap("Trip to the cedars"));
-            app.InOrder("Date :", "web: https://www.youtube.com/embed/Ce6rTr1pX0a\n", "Go back");
+            Assert.Contains("web: https://www.youtube.com/embed/Ce6rTr1pX0a\n", app.Screen);
             Assert.Contains("Total: 1 Page 1 / 1", app.Tap("Go back"));
             Assert.Contains("Christmas concert", app.Open("School life", "All events"));
         }

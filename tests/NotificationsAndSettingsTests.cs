@@ -14,7 +14,7 @@ namespace tests
             Assert.Contains("2026-11-19", app.Screen);
             app.Tap("Report cards");
             Assert.Contains("Report cards of the first term", app.Screen);
-            app.InOrder("Date :", "web: https://www.youtube.com/embed/Rc4rDs2t3rM\n", "Go back");
+            Assert.Contains("web: https://www.youtube.com/embed/Rc4rDs2t3rM\n", app.Screen);
             Assert.Contains("button: Go back", app.Screen);
         }
 

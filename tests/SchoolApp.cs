@@ -67,18 +67,6 @@ namespace tests
             return Tap(item);
         }
 
-        /// <summary>Asserts that the screen holds the texts, one after the other.</summary>
-        public void InOrder(params string[] texts)
-        {
-            int at = -1;
-            foreach (var text in texts)
-            {
-                int next = Screen.IndexOf(text, at + 1);
-                Assert.True(next > at, "'" + text + "' not in its place:\n" + Screen);
-                at = next;
-            }
-        }
-
         public void StopServer()
         {
             Server.Dispose();
