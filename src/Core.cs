@@ -203,13 +203,13 @@ namespace torderex.edu.lb
     /// they must already be safe inside a query string. A "&amp;", "=", "#" or space in a value
     /// such as the device name would split or cut the parameters.
     /// </summary>
-    public static async Task<MembersService> register(string deviceid, string playerid, string platrfrom,string deviceNameVersion)
+    public static async Task<MembersService> register(string deviceid, string playerid, string platform,string deviceNameVersion)
     {
       MembersService service = new MembersService();
 
       string url = Constants.registerURL;
 
-      url = url + "?Deviceid=" + deviceid + "&Playerid=" + playerid + "&Platform=" + platrfrom + "&DevicenameVersion=" + deviceNameVersion;
+      url = url + "?Deviceid=" + deviceid + "&Playerid=" + playerid + "&Platform=" + platform + "&DevicenameVersion=" + deviceNameVersion;
 
       try{
 
@@ -246,13 +246,13 @@ namespace torderex.edu.lb
     /// goes into the query unencoded. Names, emails or phone numbers containing "&amp;", "+", "#"
     /// or spaces must be encoded by the caller; a "+" would otherwise read as a space.
     /// </summary>
-    public static async Task<MembersService> Activate(string deviceid, string playerid, string platrfrom, string deviceNameVersion, string Code, string Name,string Email, string phone)
+    public static async Task<MembersService> Activate(string deviceid, string playerid, string platform, string deviceNameVersion, string Code, string Name,string Email, string phone)
     {
       MembersService service = new MembersService();
 
       string url = Constants.activateURL;
 
-      url = url + "?Deviceid=" + deviceid + "&Playerid=" + playerid + "&Platform=" + platrfrom + "&DevicenameVersion=" + deviceNameVersion + "&Code=" + Code;
+      url = url + "?Deviceid=" + deviceid + "&Playerid=" + playerid + "&Platform=" + platform + "&DevicenameVersion=" + deviceNameVersion + "&Code=" + Code;
       url = url+ "&Name="+ Name+ "&Email="+ Email+ "&Phonenumber="+ phone;
       try{
 
@@ -314,13 +314,13 @@ namespace torderex.edu.lb
     /// Sends a contact message. Message is free text appended unencoded, so a "&amp;" or "#" in it
     /// will cut the text short unless the caller encodes it.
     /// </summary>
-    public static async Task<MembersService> ContactUS(string Name, string Email,string Message, string MemberId, string MemberType)
+    public static async Task<MembersService> ContactUS(string Name, string Email,string Message, string MemberId, string memberType)
     {
       MembersService service = new MembersService();
 
       string url = Constants.contactusURL;
 
-      url = url + "?Name="+ Name+ "&Email="+Email+ "&Message="+Message+"&Id="+ MemberId + "&Type=" + MemberType;
+      url = url + "?Name="+ Name+ "&Email="+Email+ "&Message="+Message+"&Id="+ MemberId + "&Type=" + memberType;
 
       try{
 
@@ -1417,8 +1417,8 @@ namespace torderex.edu.lb
                 {
                     if (rss[Constants.menusRootJson][i][(Constants.submenusRootJson)][k].SelectToken("Menulink") != null)
                     {
-                        string linkltem = (rss[Constants.menusRootJson][i][Constants.submenusRootJson][k]["Menulink"]).ToString();
-                        menuItem.param = linkltem;
+                        string linkItem = (rss[Constants.menusRootJson][i][Constants.submenusRootJson][k]["Menulink"]).ToString();
+                        menuItem.param = linkItem;
                     }
                 }
 
@@ -1463,8 +1463,8 @@ namespace torderex.edu.lb
                   {
                       if (rss[Constants.menusRootJson][i][(Constants.submenusRootJson)][k].SelectToken("Menulink") != null)
                       {
-                          string linkltem = (rss[Constants.menusRootJson][i][Constants.submenusRootJson][k]["Menulink"]).ToString();
-                          menuItem.param = linkltem;
+                          string linkItem = (rss[Constants.menusRootJson][i][Constants.submenusRootJson][k]["Menulink"]).ToString();
+                          menuItem.param = linkItem;
                       }
                   }
 
@@ -1505,8 +1505,8 @@ namespace torderex.edu.lb
                 {
                     if (rss[Constants.menusRootJson][i][(Constants.submenusRootJson)][k].SelectToken("Menulink") != null)
                     {
-                        string linkltem = (rss[Constants.menusRootJson][i][Constants.submenusRootJson][k]["Menulink"]).ToString();
-                        menuItem.param = linkltem;
+                        string linkItem = (rss[Constants.menusRootJson][i][Constants.submenusRootJson][k]["Menulink"]).ToString();
+                        menuItem.param = linkItem;
                     }
                 }
                 menuItem.Category = category;
@@ -1586,10 +1586,10 @@ namespace torderex.edu.lb
                                 // mapped through ClassSections.getCycle and getSection.
                                 ClassSections sect = new ClassSections(int.Parse(secid), secname, ClassSections.getCycle(cycid.ToString()), ClassSections.getSection(seccode));
 
-                    JArray googleid = (JArray)rss[Constants.cyclesRootJson][i][(Constants.classsectionsRootJson)][k][(Constants.agendaRootJson)];
+                    JArray agendaArray = (JArray)rss[Constants.cyclesRootJson][i][(Constants.classsectionsRootJson)][k][(Constants.agendaRootJson)];
                                 googleCalendar g;
 
-                                for (int z = 0; z < googleid.Count; z++)
+                                for (int z = 0; z < agendaArray.Count; z++)
                   {
                       string itemID = (rss[Constants.cyclesRootJson][i][(Constants.classsectionsRootJson)][k][(Constants.agendaRootJson)][z]["Googleid"]).ToString();
                       string itemsummary = (rss[Constants.cyclesRootJson][i][(Constants.classsectionsRootJson)][k][(Constants.agendaRootJson)][z]["Title"]).ToString();
@@ -1633,7 +1633,7 @@ namespace torderex.edu.lb
     /// Requests an activation code SMS for the given phone through getcodeURL
     /// </summary>
     /// <returns>MembersService</returns>
-    public static async Task<MembersService> sendActivationCodeSMS(string deviceid, string playerid, string platrfrom,string deviceNameVersion,  string phone, int lang)
+    public static async Task<MembersService> sendActivationCodeSMS(string deviceid, string playerid, string platform,string deviceNameVersion,  string phone, int lang)
     {
       MembersService service = new MembersService();
 
@@ -1641,7 +1641,7 @@ namespace torderex.edu.lb
 
       // lang is written as a decimal integer. The other values go in unencoded, under the same
       // restrictions as in register.
-      url = url + "?Phone=" + phone + "&Deviceid=" + deviceid + "&Playerid=" + playerid + "&Platform=" + platrfrom + "&DevicenameVersion=" + deviceNameVersion + "&lang=" + lang;
+      url = url + "?Phone=" + phone + "&Deviceid=" + deviceid + "&Playerid=" + playerid + "&Platform=" + platform + "&DevicenameVersion=" + deviceNameVersion + "&lang=" + lang;
 
       try{
 

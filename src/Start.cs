@@ -19,7 +19,7 @@ namespace torderex.edu.lb
             var player = new TaskCompletionSource<string>();
             OneSignal.Current.IdsAvailable((playerid, pushtoken) => player.TrySetResult(playerid));
             string playerid = await player.Task;
-            await Core.register(deviceid, playerid, extra.Device.platfrom(), extra.Device.nameversion());
+            await Core.register(deviceid, playerid, extra.Device.platform(), extra.Device.nameversion());
             var settings = db.GetSettings();
             if (settings.Count == 0)
             {

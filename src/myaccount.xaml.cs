@@ -265,7 +265,7 @@ namespace torderex.edu.lb
 				if (valide)
 				{
 					showLoading();
-					MembersService getback = await Core.sendActivationCodeSMS(currentDeviceID, currentPlayerID, Device.platfrom(), Device.nameversion(), Phone,CurrentLanguage );
+					MembersService getback = await Core.sendActivationCodeSMS(currentDeviceID, currentPlayerID, Device.platform(), Device.nameversion(), Phone,CurrentLanguage );
 					if (!getback.Status)
 					{
 						UserDialogs.Instance.Alert(getback.message, CurrentLanguage == 1 ? "Warning" : "Attention", "ok");
@@ -335,7 +335,7 @@ namespace torderex.edu.lb
 			{
 				//Check ACtivation code
 				showLoading();
-				MembersService ret =await  Core.Activate(currentDeviceID, currentPlayerID,Device.platfrom(),Device.nameversion(),code,name,email,phone);
+				MembersService ret =await  Core.Activate(currentDeviceID, currentPlayerID,Device.platform(),Device.nameversion(),code,name,email,phone);
 
 				if (!ret.Status)
 				{

@@ -7,7 +7,7 @@ namespace torderex.edu.lb.extra
     /// </summary>
     public static class Device
     {
-        public static string platfrom()
+        public static string platform()
         {
             return CrossDeviceInfo.Current.Platform.ToString();
         }
