@@ -80,7 +80,6 @@ namespace torderex.edu.lb
           // zero-length result, not an error entry. A response without "items" leaves jsonarray
           // null, and the Count access throws into the catch.
           events = new CalendarEvents[jsonarray.Count];
-          int j = 0;
           for (int i = 0; i < jsonarray.Count; i++)
           {
 
@@ -172,8 +171,6 @@ namespace torderex.edu.lb
                 _calendarEvents.Error = "canceled";
             }
             events[i] = _calendarEvents;
-
-            j++;
           }
         }
         else
@@ -190,7 +187,7 @@ namespace torderex.edu.lb
       {
         // A network or parse failure writes a message-only entry at index 0 with Status false.
         CalendarEvents _calendarEvents = new CalendarEvents();
-        _calendarEvents.Error = (ex.Message).ToString();
+        _calendarEvents.Error = ex.Message;
         _calendarEvents.Status = false;
         events[0] = _calendarEvents;
       }
@@ -223,7 +220,7 @@ namespace torderex.edu.lb
           if (rss["status"] != null){
             // Status is true only for the exact string "1". If "status" is absent, Status keeps
             // the value MembersService starts with.
-            service.Status = (rss["status"].ToString() == "1" ? true : false);
+            service.Status = rss["status"].ToString() == "1";
           }
           if (rss["msg"] != null){
             service.message = rss["msg"].ToString();
@@ -236,7 +233,7 @@ namespace torderex.edu.lb
       }
       catch (Exception ex){
         service.Status = false;
-        service.message = "something went wrong:" + (ex.Message).ToString();
+        service.message = "something went wrong:" + ex.Message;
       }
       return service;
     }
@@ -263,7 +260,7 @@ namespace torderex.edu.lb
         if (rss != null){
 
           if (rss["status"] != null){
-            service.Status = (rss["status"].ToString() == "1" ? true : false);
+            service.Status = rss["status"].ToString() == "1";
           }
           if (rss["msg"] != null){
             service.message = rss["msg"].ToString();
@@ -305,7 +302,7 @@ namespace torderex.edu.lb
       }
       catch (Exception ex){
         service.Status = false;
-        service.message = "something went wrong:" + (ex.Message).ToString();
+        service.message = "something went wrong:" + ex.Message;
       }
       return service;
     }
@@ -333,7 +330,7 @@ namespace torderex.edu.lb
 
           if (rss["status"] != null)
           {
-            service.Status = (rss["status"].ToString() == "1" ? true : false);
+            service.Status = rss["status"].ToString() == "1";
           }
           if (rss["msg"] != null)
           {
@@ -349,7 +346,7 @@ namespace torderex.edu.lb
       catch (Exception ex)
       {
         service.Status = false;
-        service.message = "something went wrong:" + (ex.Message).ToString();
+        service.message = "something went wrong:" + ex.Message;
       }
       return service;
     }
@@ -401,7 +398,7 @@ namespace torderex.edu.lb
       }
       catch (Exception ex){
         Notifications _notif = new Notifications();
-        _notif.Error = (ex.Message).ToString();
+        _notif.Error = ex.Message;
         _notif.Status = false;
         notifications[0] = _notif;
       }
@@ -450,7 +447,7 @@ namespace torderex.edu.lb
       }
       catch (Exception ex){
         Notifications _notif = new Notifications();
-        _notif.Error = (ex.Message).ToString();
+        _notif.Error = ex.Message;
         _notif.Status = false;
         notifications[0] = _notif;
       }
@@ -500,7 +497,7 @@ namespace torderex.edu.lb
       }
       catch (Exception ex){
         Notifications _notif = new Notifications();
-        _notif.Error = (ex.Message).ToString();
+        _notif.Error = ex.Message;
         _notif.Status = false;
         notifications[0] = _notif;
       }
@@ -563,7 +560,7 @@ namespace torderex.edu.lb
       }
       catch (Exception ex){
         Staff _staff = new Staff();
-        _staff.Error = (ex.Message).ToString();
+        _staff.Error = ex.Message;
         _staff.Status = false;
         staffs[0] = _staff;
       }
@@ -620,7 +617,7 @@ namespace torderex.edu.lb
       catch (Exception ex)
       {
         Pages _pages = new Pages();
-        _pages.Error = (ex.Message).ToString();
+        _pages.Error = ex.Message;
         _pages.Status = false;
         pages[0] = _pages;
       }
@@ -777,7 +774,7 @@ namespace torderex.edu.lb
       }
       catch (Exception ex){
         News _news = new News();
-        _news.Error = (ex.Message).ToString();
+        _news.Error = ex.Message;
         _news.Status = false;
         news[0] = _news;
         newservice.listnews = news;
@@ -912,7 +909,7 @@ namespace torderex.edu.lb
       }
       catch (Exception ex){
         Events _events = new Events();
-        _events.Error = (ex.Message).ToString();
+        _events.Error = ex.Message;
         _events.Status = false;
         events[0] = _events;
         eventservice.listevents = events;
@@ -1047,7 +1044,7 @@ namespace torderex.edu.lb
       }
       catch (Exception ex){
         Activities _activities = new Activities();
-        _activities.Error = (ex.Message).ToString();
+        _activities.Error = ex.Message;
         _activities.Status = false;
         activities[0] = _activities;
         activitiesservice.listactivities = activities;
@@ -1181,7 +1178,7 @@ namespace torderex.edu.lb
       }
       catch (Exception ex){
         Classphotos _Classphotos = new Classphotos();
-        _Classphotos.Error = (ex.Message).ToString();
+        _Classphotos.Error = ex.Message;
         _Classphotos.Status = false;
         classphotos[0] = _Classphotos;
         service.listclassphotos = classphotos;
@@ -1316,7 +1313,7 @@ namespace torderex.edu.lb
       }
       catch (Exception ex){
         Clubs _clubs = new Clubs();
-        _clubs.Error = (ex.Message).ToString();
+        _clubs.Error = ex.Message;
         _clubs.Status = false;
         clubs[0] = _clubs;
         service.listclubs = clubs;
@@ -1528,7 +1525,7 @@ namespace torderex.edu.lb
           menu.status = false;
         }
       } catch (Exception ex){
-        menu.error = (ex.Message).ToString();
+        menu.error = ex.Message;
         menu.status = false;
       }
       return menu;
@@ -1623,7 +1620,7 @@ namespace torderex.edu.lb
           service.Status = false;
         }
       } catch (Exception ex){
-        service.message = (ex.Message).ToString();
+        service.message = ex.Message;
         service.Status = false;
       }
       return service;
@@ -1652,7 +1649,7 @@ namespace torderex.edu.lb
         if (rss != null){
 
           if (rss["status"] != null){
-            service.Status = (rss["status"].ToString() == "1" ? true : false);
+            service.Status = rss["status"].ToString() == "1";
           }
           if (rss["msg"] != null){
             service.message = rss["msg"].ToString();
@@ -1665,7 +1662,7 @@ namespace torderex.edu.lb
       }
       catch (Exception ex){
         service.Status = false;
-        service.message = "something went wrong:" + (ex.Message).ToString();
+        service.message = "something went wrong:" + ex.Message;
       }
       return service;
     }
@@ -2117,7 +2114,7 @@ namespace torderex.edu.lb
       {
         // Only listevents is replaced here. Lists assigned before the failure keep their values.
         Events _events = new Events();
-        _events.Error = (ex.Message).ToString();
+        _events.Error = ex.Message;
         _events.Status = false;
         events[0] = _events;
         service.listevents = events;
