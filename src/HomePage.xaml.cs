@@ -188,13 +188,13 @@ namespace torderex.edu.lb
                 try
                 {
                     string mstr = "";
-                    string uodate = "";
+                    string update = "";
                     string cancel = "";
                     string titledilog = "Info";
                     if (CurrentLanguage == 2)
                     {
                         mstr = "Une nouvelle version est disponible (" + s.getVersion(os) + "), cliquez sur mise à jour pour mettre à jour votre application";
-                        uodate = "Mettre à jour";
+                        update = "Mettre à jour";
                         cancel = "Annuler";
                     }
 
@@ -203,13 +203,13 @@ namespace torderex.edu.lb
                         titledilog = "هام";
                         mstr = "يتوفر إصدار جديد (" + s.getVersion(os) + "), انقر على تحديث لترقية التطبيق الخاص بك";
 
-                        uodate = "تحديث";
+                        update = "تحديث";
                         cancel = "إلغاء";
                     }
                     if (CurrentLanguage == 1)
                     {
                         mstr = "A new version is available (" + s.getVersion(os) + "), click on update to upgrade your application";
-                        uodate = "Update";
+                        update = "Update";
                         cancel = "Cancel";
                     }
 
@@ -217,7 +217,7 @@ namespace torderex.edu.lb
                     {
                         Title = titledilog,
                         Message = mstr,
-                        OkText = uodate,
+                        OkText = update,
                         CancelText = cancel,
                     };
 
@@ -319,7 +319,7 @@ namespace torderex.edu.lb
                         tc.Tapped += (s, e) =>
                         {
 
-                            Menuitem behaviorm = new Menuitem
+                            Menuitem menu = new Menuitem
                             {
                                 ItemId = 1,
                                 ItemTitle = CurrentLanguage == 1 ? Constants.mEventsTitle_en : Constants.mEventsTitle_fr,
@@ -336,7 +336,7 @@ namespace torderex.edu.lb
                             var ma = ((MainPage)Application.Current.MainPage);
                             // Tapping replaces the main page's detail with the event detail page,
                             // so the home page is not left on a navigation stack under it.
-                            ma.Detail = new NavigationPage(new Eventsdetails(curentev, behaviorm, 0, 1));
+                            ma.Detail = new NavigationPage(new Eventsdetails(curentev, menu, 0, 1));
 
                         };
 
@@ -446,7 +446,7 @@ namespace torderex.edu.lb
                             News curentnews = newslist[i];
                             tw.Tapped += (s, e) =>
                             {
-                                Menuitem behaviorm = new Menuitem
+                                Menuitem menu = new Menuitem
                                 {
                                     ItemId = 1,
                                     ItemTitle = CurrentLanguage == 1 ? Constants.mNewsTitle_en : Constants.mNewsTitle_fr,
@@ -460,7 +460,7 @@ namespace torderex.edu.lb
                                     },
                                 };
                                 var ma = ((MainPage)Application.Current.MainPage);
-                                ma.Detail = new NavigationPage(new Newsdetails(curentnews, behaviorm, 0, 1));
+                                ma.Detail = new NavigationPage(new Newsdetails(curentnews, menu, 0, 1));
                             };
 
                             Label newsTitle = new Label
@@ -557,7 +557,7 @@ namespace torderex.edu.lb
                             Activities curentact = activitieslist[i];
                             tw.Tapped += (s, e) =>
                             {
-                                Menuitem behaviorm = new Menuitem
+                                Menuitem menu = new Menuitem
                                 {
                                     ItemId = 1,
                                     ItemTitle = CurrentLanguage == 1 ? Constants.mActivitiesTitle_en : Constants.mActivitiesTitle_fr,
@@ -571,7 +571,7 @@ namespace torderex.edu.lb
                                     },
                                 };
                                 var ma = ((MainPage)Application.Current.MainPage);
-                                ma.Detail = new NavigationPage(new Activitiesdetails(curentact, behaviorm, 0));
+                                ma.Detail = new NavigationPage(new Activitiesdetails(curentact, menu, 0));
                             };
 
                             Label activitytitle = new Label
@@ -669,7 +669,7 @@ namespace torderex.edu.lb
                             Clubs curentclub = clubslist[i];
                             tw.Tapped += (s, e) =>
                             {
-                                Menuitem behaviorm = new Menuitem
+                                Menuitem menu = new Menuitem
                                 {
                                     ItemId = 1,
                                     ItemTitle = CurrentLanguage == 1 ? Constants.mClubsTitle_en : Constants.mClubsTitle_fr,
@@ -684,7 +684,7 @@ namespace torderex.edu.lb
                                     },
                                 };
                                 var ma = ((MainPage)Application.Current.MainPage);
-                                ma.Detail = new NavigationPage(new Clubsdetails(curentclub, behaviorm, 0));
+                                ma.Detail = new NavigationPage(new Clubsdetails(curentclub, menu, 0));
                             };
 
                             Label clubtitle = new Label
@@ -784,7 +784,7 @@ namespace torderex.edu.lb
                             Classphotos curentclas = classphotoslist[i];
                             tw.Tapped += (s, e) =>
                             {
-                                Menuitem behaviorm = new Menuitem
+                                Menuitem menu = new Menuitem
                                 {
                                     ItemId = 1,
                                     ItemTitle = CurrentLanguage == 1 ? Constants.mClassphotosTitle_en : Constants.mClassphotosTitle_fr,
@@ -799,7 +799,7 @@ namespace torderex.edu.lb
                                     },
                                 };
                                 var ma = ((MainPage)Application.Current.MainPage);
-                                ma.Detail = new NavigationPage(new Classphotosdetails(curentclas, behaviorm, 0));
+                                ma.Detail = new NavigationPage(new Classphotosdetails(curentclas, menu, 0));
                             };
 
 
@@ -903,7 +903,7 @@ namespace torderex.edu.lb
             var moreevents = new TapGestureRecognizer();
             moreevents.Tapped += (sender, e) =>
             {
-                Menuitem behaviorm = new Menuitem
+                Menuitem menu = new Menuitem
                 {
                     ItemId = 1,
                     ItemTitle = CurrentLanguage == 1 ? Constants.mEventsTitle_en : Constants.mEventsTitle_fr,
@@ -917,7 +917,7 @@ namespace torderex.edu.lb
                     },
                 };
                 var ma = ((MainPage)Application.Current.MainPage);
-                ma.Detail = new NavigationPage(new events(behaviorm, 0, "", 1));
+                ma.Detail = new NavigationPage(new events(menu, 0, "", 1));
             };
             link.GestureRecognizers.Add(moreevents);
 
@@ -944,10 +944,10 @@ namespace torderex.edu.lb
             if (CurrentLanguage == 2)
                 link.Text = "Voir plus >>";
 
-            var moreevents = new TapGestureRecognizer();
-            moreevents.Tapped += (sender, e) =>
+            var morenews = new TapGestureRecognizer();
+            morenews.Tapped += (sender, e) =>
             {
-                Menuitem behaviorm = new Menuitem
+                Menuitem menu = new Menuitem
                 {
                     ItemId = 1,
                     ItemTitle = (CurrentLanguage == 1 ? Constants.mNewsTitle_en : Constants.mNewsTitle_fr),
@@ -961,9 +961,9 @@ namespace torderex.edu.lb
                     },
                 };
                 var ma = ((MainPage)Application.Current.MainPage);
-                ma.Detail = new NavigationPage(new news(behaviorm, 0, "", 1));
+                ma.Detail = new NavigationPage(new news(menu, 0, "", 1));
             };
-            link.GestureRecognizers.Add(moreevents);
+            link.GestureRecognizers.Add(morenews);
 
             return link;
         }
@@ -988,10 +988,10 @@ namespace torderex.edu.lb
             if (CurrentLanguage == 2)
                 link.Text = "Voir plus >>";
 
-            var moreevents = new TapGestureRecognizer();
-            moreevents.Tapped += (sender, e) =>
+            var moreactivities = new TapGestureRecognizer();
+            moreactivities.Tapped += (sender, e) =>
             {
-                Menuitem behaviorm = new Menuitem
+                Menuitem menu = new Menuitem
                 {
                     ItemId = 1,
                     ItemTitle = (CurrentLanguage == 1 ? Constants.mActivitiesTitle_en : Constants.mActivitiesTitle_fr),
@@ -1005,9 +1005,9 @@ namespace torderex.edu.lb
                     },
                 };
                 var ma = ((MainPage)Application.Current.MainPage);
-                ma.Detail = new NavigationPage(new activities(behaviorm, 0, ""));
+                ma.Detail = new NavigationPage(new activities(menu, 0, ""));
             };
-            link.GestureRecognizers.Add(moreevents);
+            link.GestureRecognizers.Add(moreactivities);
             return link;
         }
         /// <summary>
@@ -1031,10 +1031,10 @@ namespace torderex.edu.lb
             if (CurrentLanguage == 2)
                 link.Text = "Voir plus >>";
 
-            var moreevents = new TapGestureRecognizer();
-            moreevents.Tapped += (sender, e) =>
+            var moreclubs = new TapGestureRecognizer();
+            moreclubs.Tapped += (sender, e) =>
             {
-                Menuitem behaviorm = new Menuitem
+                Menuitem menu = new Menuitem
                 {
                     ItemId = 1,
                     ItemTitle = (CurrentLanguage == 1 ? Constants.mClubsTitle_en : Constants.mClubsTitle_fr),
@@ -1048,9 +1048,9 @@ namespace torderex.edu.lb
                     },
                 };
                 var ma = ((MainPage)Application.Current.MainPage);
-                ma.Detail = new NavigationPage(new clubs(behaviorm, 0, ""));
+                ma.Detail = new NavigationPage(new clubs(menu, 0, ""));
             };
-            link.GestureRecognizers.Add(moreevents);
+            link.GestureRecognizers.Add(moreclubs);
 
             return link;
         }
@@ -1075,10 +1075,10 @@ namespace torderex.edu.lb
             if (CurrentLanguage == 2)
                 link.Text = "Voir plus >>";
 
-            var moreevents = new TapGestureRecognizer();
-            moreevents.Tapped += (sender, e) =>
+            var moreclassphotos = new TapGestureRecognizer();
+            moreclassphotos.Tapped += (sender, e) =>
             {
-                Menuitem behaviorm = new Menuitem
+                Menuitem menu = new Menuitem
                 {
                     ItemId = 1,
                     ItemTitle = (CurrentLanguage == 1 ? Constants.mClassphotosTitle_en : Constants.mClassphotosTitle_fr),
@@ -1092,9 +1092,9 @@ namespace torderex.edu.lb
                     },
                 };
                 var ma = ((MainPage)Application.Current.MainPage);
-                ma.Detail = new NavigationPage(new classphotos(behaviorm, 0, ""));
+                ma.Detail = new NavigationPage(new classphotos(menu, 0, ""));
             };
-            link.GestureRecognizers.Add(moreevents);
+            link.GestureRecognizers.Add(moreclassphotos);
 
             return link;
         }
@@ -1208,10 +1208,10 @@ namespace torderex.edu.lb
             {
                 HtmlWebViewSource htmlSource = new HtmlWebViewSource();
                 wv.IsVisible = true;
-                string widh = Utils.convertVideoYoutubeLink(linkv);
+                string embedLink = Utils.convertVideoYoutubeLink(linkv);
                 // The link from Utils.convertVideoYoutubeLink is placed into the HTML without
                 // escaping, so a quote inside it would end the src attribute.
-                htmlSource.Html = "<iframe width=\"" + w + "\" height=\"" + h + "\" src=\"" + widh + "\" frameborder=\"0\" allowfullscreen></iframe>";
+                htmlSource.Html = "<iframe width=\"" + w + "\" height=\"" + h + "\" src=\"" + embedLink + "\" frameborder=\"0\" allowfullscreen></iframe>";
                 wv.Source = htmlSource;
                 wv.HeightRequest = h;
             }
