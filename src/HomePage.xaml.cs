@@ -36,8 +36,6 @@ namespace torderex.edu.lb
 
         public HomePage(int lang)
         {
-            service = new HomepageService();
-            
             InitializeComponent();
 
             CurrentLanguage = lang;
@@ -226,10 +224,9 @@ namespace torderex.edu.lb
                     {
                         string link = s.linkIOS;
                         string linkd = s.linkDroid;
-                        string os1 = Xamarin.Forms.Device.RuntimePlatform;
                         // iOS and UWP both open linkIOS, Android opens linkDroid, and any other
                         // platform opens nothing.
-                        switch (os1)
+                        switch (os)
                         {
                             case "iOS":
                                 OpenBrowser(link);
@@ -1169,7 +1166,6 @@ namespace torderex.edu.lb
             else
             {
                 Uri u = new Uri(Constants.WebSiteURL + Path + imgname);
-                string urr = u.ToString();
                 img.Source = ImageSource.FromUri(u);
 
 
@@ -1228,12 +1224,10 @@ namespace torderex.edu.lb
             CurrentLanguage = lang;
             if (lang == 2)
             {
-                CurrentLanguage = lang;
                 Title = "Page Principale";
             }
             if (lang == 1)
             {
-                CurrentLanguage = lang;
                 Title = "Homepage";
             }
 
