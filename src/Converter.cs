@@ -676,19 +676,19 @@ namespace torderex.edu.lb
 
         }
 
-        public List<ClassSectionsLocal> ConvertToLocalClassSections(ClassSections[] catlist)
+        public List<ClassSectionsLocal> ConvertToLocalClassSections(ClassSections[] sectionlist)
         {
-            var retCat = new List<ClassSectionsLocal>(catlist.Length);
-            for (int i = 0; i < catlist.Length; i++)
+            var retSections = new List<ClassSectionsLocal>(sectionlist.Length);
+            for (int i = 0; i < sectionlist.Length; i++)
             {
                 ClassSectionsLocal no = new ClassSectionsLocal();
-                no.SectionId = catlist[i].SectionId;
-                no.SectionName = catlist[i].SectionName;
-                no.cycle = catlist[i].cycle;
-                no.section = catlist[i].section;
-                retCat.Add(no);
+                no.SectionId = sectionlist[i].SectionId;
+                no.SectionName = sectionlist[i].SectionName;
+                no.cycle = sectionlist[i].cycle;
+                no.section = sectionlist[i].section;
+                retSections.Add(no);
             }
-            return retCat;
+            return retSections;
         }
         /// <summary>
         /// The constructor takes summary, type, ID, cycle and section in that order. ClassSectionId
@@ -712,18 +712,18 @@ namespace torderex.edu.lb
         /// Cache rows for calendars, one per entry, copying every field the reverse method reads
         /// back.
         /// </summary>
-        public List<googleCalendarLocal> ConvertToLocalgoogleCalendar(googleCalendar[] catlist)
+        public List<googleCalendarLocal> ConvertToLocalgoogleCalendar(googleCalendar[] calendarlist)
         {
-            var retCalendar = new List<googleCalendarLocal>(catlist.Length);
-            for (int i = 0; i < catlist.Length; i++)
+            var retCalendar = new List<googleCalendarLocal>(calendarlist.Length);
+            for (int i = 0; i < calendarlist.Length; i++)
             {
                 googleCalendarLocal no = new googleCalendarLocal();
-                no.Summary = catlist[i].Summary;
-                no.ClassSectionId = catlist[i].ClassSectionId;
-                no.ID = catlist[i].ID;
-                no.Cycle = catlist[i].Cycle;
-                no.Type = catlist[i].Type;
-                no.Section = catlist[i].Section;
+                no.Summary = calendarlist[i].Summary;
+                no.ClassSectionId = calendarlist[i].ClassSectionId;
+                no.ID = calendarlist[i].ID;
+                no.Cycle = calendarlist[i].Cycle;
+                no.Type = calendarlist[i].Type;
+                no.Section = calendarlist[i].Section;
                 retCalendar.Add(no);
             }
             return retCalendar;

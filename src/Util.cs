@@ -168,23 +168,23 @@ namespace torderex.edu.lb
         {
             get
             {
-                var z = ((MainPage)Xamarin.Forms.Application.Current.MainPage).CurrentLanguage;
-                string k = "";
-                switch (z)
+                var currentlang = ((MainPage)Xamarin.Forms.Application.Current.MainPage).CurrentLanguage;
+                string cat = "";
+                switch (currentlang)
                 {
                     case 1:
-                        k = Category;
+                        cat = Category;
                         break;
                     case 2:
-                        k = Categoryfr;
+                        cat = Categoryfr;
                         break;
                     case 3:
-                        k = Categoryar;
+                        cat = Categoryar;
                         break;
 
                 }
 
-                return k;
+                return cat;
             }
         }
 
@@ -292,23 +292,23 @@ namespace torderex.edu.lb
         {
             get
             {
-                var z = ((MainPage)Xamarin.Forms.Application.Current.MainPage).CurrentLanguage;
-                string k = "";
-                switch (z)
+                var currentlang = ((MainPage)Xamarin.Forms.Application.Current.MainPage).CurrentLanguage;
+                string cat = "";
+                switch (currentlang)
                 {
                     case 1:
-                        k = Category;
+                        cat = Category;
                         break;
                     case 2:
-                        k = Categoryfr;
+                        cat = Categoryfr;
                         break;
                     case 3:
-                        k = Categoryar;
+                        cat = Categoryar;
                         break;
 
                 }
 
-                return k;
+                return cat;
             }
         }
 
@@ -412,23 +412,23 @@ namespace torderex.edu.lb
         {
             get
             {
-                var z = ((MainPage)Xamarin.Forms.Application.Current.MainPage).CurrentLanguage;
-                string k = "";
-                switch (z)
+                var currentlang = ((MainPage)Xamarin.Forms.Application.Current.MainPage).CurrentLanguage;
+                string cat = "";
+                switch (currentlang)
                 {
                     case 1:
-                        k = Category;
+                        cat = Category;
                         break;
                     case 2:
-                        k = Categoryfr;
+                        cat = Categoryfr;
                         break;
                     case 3:
-                        k = Categoryar;
+                        cat = Categoryar;
                         break;
 
                 }
 
-                return k;
+                return cat;
             }
         }
 

@@ -43,22 +43,22 @@ namespace torderex.edu.lb
 		public static System.Collections.Generic.List<Images> stringToImages(string str)
 		{
 			System.Collections.Generic.List<Images> list = new System.Collections.Generic.List<Images>();
-			string[] array = str.Split(new char[]{';'});
-			bool flag = array.Length != 0;
+			string[] entries = str.Split(new char[]{';'});
+			bool flag = entries.Length != 0;
 			if (flag)
 			{
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < entries.Length; i++)
 				{
 					// Entries without exactly three comma parts are dropped silently, so a value
 					// that itself contains a comma is lost.
-					bool flag2 = array[i] != "" && array[i].Split(new char[]{','}).Length == 3;
+					bool flag2 = entries[i] != "" && entries[i].Split(new char[]{','}).Length == 3;
 					if (flag2)
 					{
-						string[] array2 = array[i].Split(new char[]{','});
+						string[] fields = entries[i].Split(new char[]{','});
 						Images images = new Images();
-						images.N = array2[0];
-						images.H = array2[1];
-						images.F = array2[2];
+						images.N = fields[0];
+						images.H = fields[1];
+						images.F = fields[2];
 						list.Add(images);
 					}
 				}
@@ -112,20 +112,20 @@ namespace torderex.edu.lb
 		public static System.Collections.Generic.List<Videos> stringToVideos(string str)
 		{
 			System.Collections.Generic.List<Videos> list = new System.Collections.Generic.List<Videos>();
-			string[] array = str.Split(new char[]{';'});
-			bool flag = array.Length != 0;
+			string[] entries = str.Split(new char[]{';'});
+			bool flag = entries.Length != 0;
 			if (flag)
 			{
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < entries.Length; i++)
 				{
-					bool flag2 = array[i] != "" && array[i].Split(new char[]{','}).Length == 3;
+					bool flag2 = entries[i] != "" && entries[i].Split(new char[]{','}).Length == 3;
 					if (flag2)
 					{
-						string[] array2 = array[i].Split(new char[]{','});
+						string[] fields = entries[i].Split(new char[]{','});
 						Videos videos = new Videos();
-						videos.D = array2[0];
-						videos.H = array2[1];
-						videos.URL = array2[2];
+						videos.D = fields[0];
+						videos.H = fields[1];
+						videos.URL = fields[2];
 						list.Add(videos);
 					}
 				}
@@ -190,23 +190,23 @@ namespace torderex.edu.lb
 			Cycles result = Cycles.CycleMaternelle;
 			try
 			{
-				string[] array = param.Split(new char[]{';'});
-				for (int i = 0; i < array.Length; i++)
+				string[] entries = param.Split(new char[]{';'});
+				for (int i = 0; i < entries.Length; i++)
 				{
-					bool flag = array[i].Contains("Cycle");
+					bool flag = entries[i].Contains("Cycle");
 					if (flag)
 					{
-						string[] array2 = array[i].Split(new char[]{'='});
-						bool flag2 = array2.Length > 1;
+						string[] keyValue = entries[i].Split(new char[]{'='});
+						bool flag2 = keyValue.Length > 1;
 						if (flag2)
 						{
-							string text = array2[1];
-							bool flag3 = text != "";
+							string entryValue = keyValue[1];
+							bool flag3 = entryValue != "";
 							if (flag3)
 							{
 								// int.Parse throws on non-numeric text, and the catch then
 								// discards any cycle found earlier.
-								switch (int.Parse(text))
+								switch (int.Parse(entryValue))
 								{
 								case 0:
 									result = Cycles.CycleMaternelle;
@@ -243,23 +243,23 @@ namespace torderex.edu.lb
 			int result = 0;
 			try
 			{
-				string[] array = param.Split(new char[]{';'});
-				for (int i = 0; i < array.Length; i++)
+				string[] entries = param.Split(new char[]{';'});
+				for (int i = 0; i < entries.Length; i++)
 				{
-					bool flag = array[i].Contains("subcategoryid");
+					bool flag = entries[i].Contains("subcategoryid");
 					if (flag)
 					{
-						string[] array2 = array[i].Split(new char[]{'='});
-						bool flag2 = array2.Length > 1;
+						string[] keyValue = entries[i].Split(new char[]{'='});
+						bool flag2 = keyValue.Length > 1;
 						if (flag2)
 						{
-							string text = array2[1];
-							bool flag3 = text != "";
+							string entryValue = keyValue[1];
+							bool flag3 = entryValue != "";
 							if (flag3)
 							{
 								// Only the text after the first '=' is used, so
 								// "subcategoryid=3=4" reads "3".
-								result = int.Parse(text);
+								result = int.Parse(entryValue);
 							}
 						}
 					}
@@ -282,23 +282,23 @@ namespace torderex.edu.lb
 			string result = "";
 			try
 			{
-				string[] array = param.Split(new char[]{';'});
-				for (int i = 0; i < array.Length; i++)
+				string[] entries = param.Split(new char[]{';'});
+				for (int i = 0; i < entries.Length; i++)
 				{
 					// A plain substring test, so any entry whose key or value contains "param"
 					// also matches.
-					bool flag = array[i].Contains("param");
+					bool flag = entries[i].Contains("param");
 					if (flag)
 					{
-						string[] array2 = array[i].Split(new char[]{'='});
-						bool flag2 = array2.Length > 1;
+						string[] keyValue = entries[i].Split(new char[]{'='});
+						bool flag2 = keyValue.Length > 1;
 						if (flag2)
 						{
-							string text = array2[1];
-							bool flag3 = text != "";
+							string entryValue = keyValue[1];
+							bool flag3 = entryValue != "";
 							if (flag3)
 							{
-								result = text;
+								result = entryValue;
 							}
 						}
 					}
@@ -318,24 +318,24 @@ namespace torderex.edu.lb
 		/// </summary>
 		public static int[] GetStafCat(string param, int lang)
 		{
-			string text = "";
+			string idList = "";
 			try
 			{
-				string[] array = param.Split(new char[]{';'});
-				for (int i = 0; i < array.Length; i++)
+				string[] entries = param.Split(new char[]{';'});
+				for (int i = 0; i < entries.Length; i++)
 				{
-					bool flag = array[i].Contains("SaffCat");
+					bool flag = entries[i].Contains("SaffCat");
 					if (flag)
 					{
-						string[] array2 = array[i].Split(new char[]{'='});
-						bool flag2 = array2.Length > 1;
+						string[] keyValue = entries[i].Split(new char[]{'='});
+						bool flag2 = keyValue.Length > 1;
 						if (flag2)
 						{
-							string text2 = array2[1];
-							bool flag3 = text2 != "";
+							string entryValue = keyValue[1];
+							bool flag3 = entryValue != "";
 							if (flag3)
 							{
-								text = text2;
+								idList = entryValue;
 							}
 						}
 					}
@@ -344,13 +344,13 @@ namespace torderex.edu.lb
 			catch (Exception ex)
 			{
 				ex.Message.ToString();
-				text = "0";
+				idList = "0";
 			}
-			string[] array3 = text.Split(new char[]{','});
+			string[] idTexts = idList.Split(new char[]{','});
 			int value = 0;
 			// value is shared by TryParse and select, so this relies on the query filtering and
 			// projecting each element in turn.
-			return (from s in array3
+			return (from s in idTexts
 				where int.TryParse(s, out value)
 				select value).ToArray<int>();
 		}
@@ -360,24 +360,24 @@ namespace torderex.edu.lb
 		/// </summary>
 		public static int[] GetPageIdsfr(string param, int lang)
 		{
-			string text = "";
+			string idList = "";
 			try
 			{
-				string[] array = param.Split(new char[]{';'});
-				for (int i = 0; i < array.Length; i++)
+				string[] entries = param.Split(new char[]{';'});
+				for (int i = 0; i < entries.Length; i++)
 				{
-					bool flag = array[i].Contains("PageIdsfr");
+					bool flag = entries[i].Contains("PageIdsfr");
 					if (flag)
 					{
-						string[] array2 = array[i].Split(new char[]{'='});
-						bool flag2 = array2.Length > 1;
+						string[] keyValue = entries[i].Split(new char[]{'='});
+						bool flag2 = keyValue.Length > 1;
 						if (flag2)
 						{
-							string text2 = array2[1];
-							bool flag3 = text2 != "";
+							string entryValue = keyValue[1];
+							bool flag3 = entryValue != "";
 							if (flag3)
 							{
-								text = text2;
+								idList = entryValue;
 							}
 						}
 					}
@@ -386,11 +386,11 @@ namespace torderex.edu.lb
 			catch (Exception ex)
 			{
 				ex.Message.ToString();
-				text = "0";
+				idList = "0";
 			}
-			string[] array3 = text.Split(new char[]{','});
+			string[] idTexts = idList.Split(new char[]{','});
 			int value = 0;
-			return (from s in array3
+			return (from s in idTexts
 				where int.TryParse(s, out value)
 				select value).ToArray<int>();
 		}
@@ -400,24 +400,24 @@ namespace torderex.edu.lb
 		/// </summary>
 		public static int[] GetPageIds(string param, int lang)
 		{
-			string text = "";
+			string idList = "";
 			try
 			{
-				string[] array = param.Split(new char[]{';'});
-				for (int i = 0; i < array.Length; i++)
+				string[] entries = param.Split(new char[]{';'});
+				for (int i = 0; i < entries.Length; i++)
 				{
-					bool flag = array[i].Contains("PageIds=");
+					bool flag = entries[i].Contains("PageIds=");
 					if (flag)
 					{
-						string[] array2 = array[i].Split(new char[]{'='});
-						bool flag2 = array2.Length > 1;
+						string[] keyValue = entries[i].Split(new char[]{'='});
+						bool flag2 = keyValue.Length > 1;
 						if (flag2)
 						{
-							string text2 = array2[1];
-							bool flag3 = text2 != "";
+							string entryValue = keyValue[1];
+							bool flag3 = entryValue != "";
 							if (flag3)
 							{
-								text = text2;
+								idList = entryValue;
 							}
 						}
 					}
@@ -426,11 +426,11 @@ namespace torderex.edu.lb
 			catch (Exception ex)
 			{
 				ex.Message.ToString();
-				text = "0";
+				idList = "0";
 			}
-			string[] array3 = text.Split(new char[]{','});
+			string[] idTexts = idList.Split(new char[]{','});
 			int value = 0;
-			return (from s in array3
+			return (from s in idTexts
 				where int.TryParse(s, out value)
 				select value).ToArray<int>();
 		}
