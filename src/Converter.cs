@@ -68,7 +68,6 @@ namespace torderex.edu.lb
                 no.NewsId = newslist[i].NewsId;
                 no.Title = newslist[i].Title;
                 no.Description = newslist[i].Description;
-                no.Description = newslist[i].Description;
                 no.Longdescription = newslist[i].Longdescription;
                 no.Newsdate = newslist[i].Newsdate;
                 no.Categoryid = newslist[i].Categoryid;
@@ -155,7 +154,6 @@ namespace torderex.edu.lb
                 no.EventId = eventslist[i].EventId;
                 no.Title = eventslist[i].Title;
                 no.Description = eventslist[i].Description;
-                no.Description = eventslist[i].Description;
                 no.Longdescription = eventslist[i].Longdescription;
                 no.Eventdate = eventslist[i].Eventdate;
                 no.Categoryid = eventslist[i].Categoryid;
@@ -236,7 +234,6 @@ namespace torderex.edu.lb
                 ActivitiesLocal no = new ActivitiesLocal();
                 no.ActivityId = activitieslist[i].ActivityId;
                 no.Title = activitieslist[i].Title;
-                no.Description = activitieslist[i].Description;
                 no.Description = activitieslist[i].Description;
                 no.Longdescription = activitieslist[i].Longdescription;
                 no.Activitydate = activitieslist[i].Activitydate;
@@ -320,7 +317,6 @@ namespace torderex.edu.lb
                 no.ClassphotoId = classphotoslist[i].ClassphotoId;
                 no.Title = classphotoslist[i].Title;
                 no.Description = classphotoslist[i].Description;
-                no.Description = classphotoslist[i].Description;
                 no.Longdescription = classphotoslist[i].Longdescription;
                 no.Classphotodate = classphotoslist[i].Classphotodate;
                 no.Categoryid = classphotoslist[i].Categoryid;
@@ -398,7 +394,6 @@ namespace torderex.edu.lb
                 ClubsLocal no = new ClubsLocal();
                 no.ClubId = clubslist[i].ClubId;
                 no.Title = clubslist[i].Title;
-                no.Description = clubslist[i].Description;
                 no.Description = clubslist[i].Description;
                 no.Longdescription = clubslist[i].Longdescription;
                 no.Clubdate = clubslist[i].Clubdate;

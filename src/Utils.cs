@@ -43,18 +43,16 @@ namespace torderex.edu.lb
 		public static System.Collections.Generic.List<Images> stringToImages(string str)
 		{
 			System.Collections.Generic.List<Images> list = new System.Collections.Generic.List<Images>();
-			string[] entries = str.Split(new char[]{';'});
-			bool flag = entries.Length != 0;
-			if (flag)
+			string[] entries = str.Split(';');
+			if (entries.Length != 0)
 			{
 				for (int i = 0; i < entries.Length; i++)
 				{
 					// Entries without exactly three comma parts are dropped silently, so a value
 					// that itself contains a comma is lost.
-					bool flag2 = entries[i] != "" && entries[i].Split(new char[]{','}).Length == 3;
-					if (flag2)
+					if (entries[i] != "" && entries[i].Split(',').Length == 3)
 					{
-						string[] fields = entries[i].Split(new char[]{','});
+						string[] fields = entries[i].Split(',');
 						Images images = new Images();
 						images.N = fields[0];
 						images.H = fields[1];
@@ -77,30 +75,15 @@ namespace torderex.edu.lb
 		public static string ImagesToString(System.Collections.Generic.List<Images> l)
 		{
 			string text = "";
-			bool flag = l.Count > 0;
-			if (flag)
+			if (l.Count > 0)
 			{
 				for (int i = 0; i < l.Count; i++)
 				{
-					bool flag2 = l[i] != null;
-					if (flag2)
+					if (l[i] != null)
 					{
-						text = string.Concat(new object[]
-						{
-							text,
-							l[i].N,
-							",",
-							l[i].H,
-							",",
-							l[i].F,
-							";"
-						});
+						text = text + l[i].N + "," + l[i].H + "," + l[i].F + ";";
 					}
 				}
-			}
-			else
-			{
-				text = "";
 			}
 			return text;
 		}
@@ -112,16 +95,14 @@ namespace torderex.edu.lb
 		public static System.Collections.Generic.List<Videos> stringToVideos(string str)
 		{
 			System.Collections.Generic.List<Videos> list = new System.Collections.Generic.List<Videos>();
-			string[] entries = str.Split(new char[]{';'});
-			bool flag = entries.Length != 0;
-			if (flag)
+			string[] entries = str.Split(';');
+			if (entries.Length != 0)
 			{
 				for (int i = 0; i < entries.Length; i++)
 				{
-					bool flag2 = entries[i] != "" && entries[i].Split(new char[]{','}).Length == 3;
-					if (flag2)
+					if (entries[i] != "" && entries[i].Split(',').Length == 3)
 					{
-						string[] fields = entries[i].Split(new char[]{','});
+						string[] fields = entries[i].Split(',');
 						Videos videos = new Videos();
 						videos.D = fields[0];
 						videos.H = fields[1];
@@ -144,30 +125,15 @@ namespace torderex.edu.lb
 		public static string VideosToString(System.Collections.Generic.List<Videos> l)
 		{
 			string text = "";
-			bool flag = l.Count > 0;
-			if (flag)
+			if (l.Count > 0)
 			{
 				for (int i = 0; i < l.Count; i++)
 				{
-					bool flag2 = l[i] != null;
-					if (flag2)
+					if (l[i] != null)
 					{
-						text = string.Concat(new object[]
-						{
-							text,
-							l[i].D,
-							",",
-							l[i].H,
-							",",
-							l[i].URL,
-							";"
-						});
+						text = text + l[i].D + "," + l[i].H + "," + l[i].URL + ";";
 					}
 				}
-			}
-			else
-			{
-				text = "";
 			}
 			return text;
 		}
@@ -190,19 +156,16 @@ namespace torderex.edu.lb
 			Cycles result = Cycles.CycleMaternelle;
 			try
 			{
-				string[] entries = param.Split(new char[]{';'});
+				string[] entries = param.Split(';');
 				for (int i = 0; i < entries.Length; i++)
 				{
-					bool flag = entries[i].Contains("Cycle");
-					if (flag)
+					if (entries[i].Contains("Cycle"))
 					{
-						string[] keyValue = entries[i].Split(new char[]{'='});
-						bool flag2 = keyValue.Length > 1;
-						if (flag2)
+						string[] keyValue = entries[i].Split('=');
+						if (keyValue.Length > 1)
 						{
 							string entryValue = keyValue[1];
-							bool flag3 = entryValue != "";
-							if (flag3)
+							if (entryValue != "")
 							{
 								// int.Parse throws on non-numeric text, and the catch then
 								// discards any cycle found earlier.
@@ -243,19 +206,16 @@ namespace torderex.edu.lb
 			int result = 0;
 			try
 			{
-				string[] entries = param.Split(new char[]{';'});
+				string[] entries = param.Split(';');
 				for (int i = 0; i < entries.Length; i++)
 				{
-					bool flag = entries[i].Contains("subcategoryid");
-					if (flag)
+					if (entries[i].Contains("subcategoryid"))
 					{
-						string[] keyValue = entries[i].Split(new char[]{'='});
-						bool flag2 = keyValue.Length > 1;
-						if (flag2)
+						string[] keyValue = entries[i].Split('=');
+						if (keyValue.Length > 1)
 						{
 							string entryValue = keyValue[1];
-							bool flag3 = entryValue != "";
-							if (flag3)
+							if (entryValue != "")
 							{
 								// Only the text after the first '=' is used, so
 								// "subcategoryid=3=4" reads "3".
@@ -282,21 +242,18 @@ namespace torderex.edu.lb
 			string result = "";
 			try
 			{
-				string[] entries = param.Split(new char[]{';'});
+				string[] entries = param.Split(';');
 				for (int i = 0; i < entries.Length; i++)
 				{
 					// A plain substring test, so any entry whose key or value contains "param"
 					// also matches.
-					bool flag = entries[i].Contains("param");
-					if (flag)
+					if (entries[i].Contains("param"))
 					{
-						string[] keyValue = entries[i].Split(new char[]{'='});
-						bool flag2 = keyValue.Length > 1;
-						if (flag2)
+						string[] keyValue = entries[i].Split('=');
+						if (keyValue.Length > 1)
 						{
 							string entryValue = keyValue[1];
-							bool flag3 = entryValue != "";
-							if (flag3)
+							if (entryValue != "")
 							{
 								result = entryValue;
 							}
@@ -321,19 +278,16 @@ namespace torderex.edu.lb
 			string idList = "";
 			try
 			{
-				string[] entries = param.Split(new char[]{';'});
+				string[] entries = param.Split(';');
 				for (int i = 0; i < entries.Length; i++)
 				{
-					bool flag = entries[i].Contains("SaffCat");
-					if (flag)
+					if (entries[i].Contains("SaffCat"))
 					{
-						string[] keyValue = entries[i].Split(new char[]{'='});
-						bool flag2 = keyValue.Length > 1;
-						if (flag2)
+						string[] keyValue = entries[i].Split('=');
+						if (keyValue.Length > 1)
 						{
 							string entryValue = keyValue[1];
-							bool flag3 = entryValue != "";
-							if (flag3)
+							if (entryValue != "")
 							{
 								idList = entryValue;
 							}
@@ -346,13 +300,13 @@ namespace torderex.edu.lb
 				ex.Message.ToString();
 				idList = "0";
 			}
-			string[] idTexts = idList.Split(new char[]{','});
+			string[] idTexts = idList.Split(',');
 			int value = 0;
 			// value is shared by TryParse and select, so this relies on the query filtering and
 			// projecting each element in turn.
 			return (from s in idTexts
 				where int.TryParse(s, out value)
-				select value).ToArray<int>();
+				select value).ToArray();
 		}
 
 		/// <summary>
@@ -363,19 +317,16 @@ namespace torderex.edu.lb
 			string idList = "";
 			try
 			{
-				string[] entries = param.Split(new char[]{';'});
+				string[] entries = param.Split(';');
 				for (int i = 0; i < entries.Length; i++)
 				{
-					bool flag = entries[i].Contains("PageIdsfr");
-					if (flag)
+					if (entries[i].Contains("PageIdsfr"))
 					{
-						string[] keyValue = entries[i].Split(new char[]{'='});
-						bool flag2 = keyValue.Length > 1;
-						if (flag2)
+						string[] keyValue = entries[i].Split('=');
+						if (keyValue.Length > 1)
 						{
 							string entryValue = keyValue[1];
-							bool flag3 = entryValue != "";
-							if (flag3)
+							if (entryValue != "")
 							{
 								idList = entryValue;
 							}
@@ -388,11 +339,11 @@ namespace torderex.edu.lb
 				ex.Message.ToString();
 				idList = "0";
 			}
-			string[] idTexts = idList.Split(new char[]{','});
+			string[] idTexts = idList.Split(',');
 			int value = 0;
 			return (from s in idTexts
 				where int.TryParse(s, out value)
-				select value).ToArray<int>();
+				select value).ToArray();
 		}
 
 		/// <summary>
@@ -403,19 +354,16 @@ namespace torderex.edu.lb
 			string idList = "";
 			try
 			{
-				string[] entries = param.Split(new char[]{';'});
+				string[] entries = param.Split(';');
 				for (int i = 0; i < entries.Length; i++)
 				{
-					bool flag = entries[i].Contains("PageIds=");
-					if (flag)
+					if (entries[i].Contains("PageIds="))
 					{
-						string[] keyValue = entries[i].Split(new char[]{'='});
-						bool flag2 = keyValue.Length > 1;
-						if (flag2)
+						string[] keyValue = entries[i].Split('=');
+						if (keyValue.Length > 1)
 						{
 							string entryValue = keyValue[1];
-							bool flag3 = entryValue != "";
-							if (flag3)
+							if (entryValue != "")
 							{
 								idList = entryValue;
 							}
@@ -428,11 +376,11 @@ namespace torderex.edu.lb
 				ex.Message.ToString();
 				idList = "0";
 			}
-			string[] idTexts = idList.Split(new char[]{','});
+			string[] idTexts = idList.Split(',');
 			int value = 0;
 			return (from s in idTexts
 				where int.TryParse(s, out value)
-				select value).ToArray<int>();
+				select value).ToArray();
 		}
 
 		/// <summary>
@@ -454,8 +402,7 @@ namespace torderex.edu.lb
 			string text = (Lang == 2) ? "Événements" : "Events";
 			try
 			{
-				bool flag = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).EventsTitle != "";
-				if (flag)
+				if ((Xamarin.Forms.Application.Current.MainPage as pages.MainPage).EventsTitle != "")
 				{
 					text = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).EventsTitle;
 				}
@@ -472,8 +419,7 @@ namespace torderex.edu.lb
 			string text = (Lang == 2) ? "Quoi de Neuf" : "News";
 			try
 			{
-				bool flag = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).NewsTitle != "";
-				if (flag)
+				if ((Xamarin.Forms.Application.Current.MainPage as pages.MainPage).NewsTitle != "")
 				{
 					text = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).NewsTitle;
 				}
@@ -490,8 +436,7 @@ namespace torderex.edu.lb
 			string text = (Lang == 2) ? "Clubs et Comités" : "Clubs and Committees";
 			try
 			{
-				bool flag = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ClubsTitle != "";
-				if (flag)
+				if ((Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ClubsTitle != "")
 				{
 					text = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ClubsTitle;
 				}
@@ -511,8 +456,7 @@ namespace torderex.edu.lb
 			string text = "Promotions";
 			try
 			{
-				bool flag = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ClassphotosTitle != "";
-				if (flag)
+				if ((Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ClassphotosTitle != "")
 				{
 					text = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ClassphotosTitle;
 				}
@@ -529,8 +473,7 @@ namespace torderex.edu.lb
 			string text = (Lang == 2) ? "Activités" : "Activities";
 			try
 			{
-				bool flag = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ActivitiesTitle != "";
-				if (flag)
+				if ((Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ActivitiesTitle != "")
 				{
 					text = (Xamarin.Forms.Application.Current.MainPage as pages.MainPage).ActivitiesTitle;
 				}
@@ -548,13 +491,11 @@ namespace torderex.edu.lb
 		public static string GetTous(int Lang)
 		{
 			string result = "Tous";
-			bool flag = Lang == 1;
-			if (flag)
+			if (Lang == 1)
 			{
 				result = "All";
 			}
-			bool flag2 = Lang == 2;
-			if (flag2)
+			if (Lang == 2)
 			{
 				result = "Tous";
 			}

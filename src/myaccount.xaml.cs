@@ -135,7 +135,6 @@ namespace torderex.edu.lb
 
 					SetLabels();
 
-					var timer = Task.Delay(800);
 					this.MemberId = Uitem.MemberId;
 					this.Type = Uitem.Type;
 					loadnotifications(Uitem.MemberId, Uitem.Type.ToString());
@@ -278,10 +277,9 @@ namespace torderex.edu.lb
 						NocodePhonelbl.IsVisible = false;
 						NocodePhone.IsVisible = false;
 						Nocodelbl.IsVisible = false;
-						String msg = getback.message;
 						
 
-						UserDialogs.Instance.Alert(msg, CurrentLanguage == 1 ? "Warning" : "Attention", "ok");
+						UserDialogs.Instance.Alert(getback.message, CurrentLanguage == 1 ? "Warning" : "Attention", "ok");
 
 
 					}
@@ -482,7 +480,7 @@ namespace torderex.edu.lb
 
 				for (var i = 0; i < notificationslist.Length; i++)
 				{
-					formnotifications.Add((notificationslist[i]));
+					formnotifications.Add(notificationslist[i]);
 				}
 
 				listView.ItemsSource = formnotifications;
