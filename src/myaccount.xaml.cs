@@ -249,11 +249,11 @@ namespace torderex.edu.lb
 			try
 			{
 				bool valide = true;
-				string Phone = NocodePhone.Text ?? "";
+				string phone = NocodePhone.Text ?? "";
 
 				// This check uses the international phone validator, while registration uses
 				// IsValidPhone. The two forms can accept different formats.
-				if (Phone.Length <= 0 || !Validator.IsValidPhoneInt(Phone))
+				if (phone.Length <= 0 || !Validator.IsValidPhoneInt(phone))
 				{
 					valide = false;
 					UserDialogs.Instance.Alert(UiLang.ValidePhoneInt(CurrentLanguage), CurrentLanguage==1?"Warning" : "Attention", "ok");
@@ -264,7 +264,7 @@ namespace torderex.edu.lb
 				if (valide)
 				{
 					showLoading();
-					MembersService getback = await Core.sendActivationCodeSMS(currentDeviceID, currentPlayerID, Device.platform(), Device.nameversion(), Phone,CurrentLanguage );
+					MembersService getback = await Core.sendActivationCodeSMS(currentDeviceID, currentPlayerID, Device.platform(), Device.nameversion(), phone,CurrentLanguage );
 					if (!getback.Status)
 					{
 						UserDialogs.Instance.Alert(getback.message, CurrentLanguage == 1 ? "Warning" : "Attention", "ok");
