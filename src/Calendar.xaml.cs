@@ -123,13 +123,13 @@ namespace torderex.edu.lb
 
         }
 
-        private async void GeteventsOnline(SfCalendar c, ClassSections s)
+        private async void GeteventsOnline(SfCalendar calendarView, ClassSections s)
         {
             showLoading();
             string name = s.SectionName;
             CalendarSections calendarSections = new CalendarSections();
             List<googleCalendar> SectionCalendars = calendarSections.GetCalendersLocal(s.SectionId, s.SectionName, s.cycle, s.section);
-            CalendarEventCollection list = new CalendarEventCollection();
+            CalendarEventCollection homeworkEvents = new CalendarEventCollection();
             CalendarEventCollection listHolidays = new CalendarEventCollection();
             try
             {
@@ -196,14 +196,14 @@ namespace torderex.edu.lb
                                     // Inserting at a running index keeps the source order, so this
                                     // behaves the same as appending. Events with Status false are
                                     // skipped and do not advance the index.
-                                    list.Insert(incremental, cEvent);
+                                    homeworkEvents.Insert(incremental, cEvent);
                                     incremental = incremental + 1;
                                 }
                             }
                         }
-                        // Assigned once per Homework calendar, and list is shared across them. The
+                        // Assigned once per Homework calendar, and homeworkEvents is shared across them. The
                         // control therefore ends up holding every homework event gathered so far.
-                        c.DataSource = list;
+                        calendarView.DataSource = homeworkEvents;
 
                     }
                     if (SectionCalendars[i].Type == CalendarType.Holiday)
@@ -226,7 +226,7 @@ namespace torderex.edu.lb
                         }
                         // Assigned once per Holiday calendar, so a later Holiday calendar replaces
                         // an earlier one's dates rather than adding to them.
-                        c.BlackoutDates = BlackoutDates;
+                        calendarView.BlackoutDates = BlackoutDates;
                     }
                   
                     if (SectionCalendars[i].Type == CalendarType.Schedule)
@@ -241,25 +241,25 @@ namespace torderex.edu.lb
             {
                 UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
             }
-            c.VerticalOptions = LayoutOptions.FillAndExpand;
-            c.HorizontalOptions = LayoutOptions.FillAndExpand;
+            calendarView.VerticalOptions = LayoutOptions.FillAndExpand;
+            calendarView.HorizontalOptions = LayoutOptions.FillAndExpand;
             currentselecteddate = calendar.SelectedDate;
             // The calendar goes at index 0 so it sits above the list and buttons in mystack.
-            mystack.Children.Insert(0, c);
+            mystack.Children.Insert(0, calendarView);
             // Counts only homework events with Status true. This stays 0 when the no-data notice
             // was shown.
-            Headerlbl.Text = "Total :" + list.Count;
+            Headerlbl.Text = "Total :" + homeworkEvents.Count;
             SwitcherBtn.IsVisible = true;
             HideLoading();
         }
 
-        private async void GeteventsLocal(SfCalendar c, ClassSections s)
+        private async void GeteventsLocal(SfCalendar calendarView, ClassSections s)
         {
             showLoading();
             string name = s.SectionName;
             CalendarSections calendarSections = new CalendarSections();
             List<googleCalendar> SectionCalendars = calendarSections.GetCalendersLocal(s.SectionId, s.SectionName, s.cycle, s.section);
-            CalendarEventCollection list = new CalendarEventCollection();
+            CalendarEventCollection homeworkEvents = new CalendarEventCollection();
             CalendarEventCollection listHolidays = new CalendarEventCollection();
             try
             {
@@ -311,12 +311,12 @@ namespace torderex.edu.lb
                                     cEvent.Subject = ev.Summary + "$" + ev.Description.Replace("\n", "").Replace("<div dir=\"rtl\">", "").Replace("<br>", " ").Replace("<b>", " ").Replace("</b>", " ").Replace("<u>", " ").Replace("</u>", " ");
                                     cEvent.Color = Color.Green;
                                     cEvent.BackgroundColor = Color.White;
-                                    list.Insert(incremental, cEvent);
+                                    homeworkEvents.Insert(incremental, cEvent);
                                     incremental = incremental + 1;
                                 }
                             }
                         }
-                        c.DataSource = list;
+                        calendarView.DataSource = homeworkEvents;
 
                     }
                     if (SectionCalendars[i].Type == CalendarType.Holiday)
@@ -334,7 +334,7 @@ namespace torderex.edu.lb
                             listHolidays.Add(cEvent);
                             BlackoutDates.Add(ev.Start);
                         }
-                        c.BlackoutDates = BlackoutDates;
+                        calendarView.BlackoutDates = BlackoutDates;
                     }
                 }
 
@@ -344,11 +344,11 @@ namespace torderex.edu.lb
                 UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
             }
 
-            c.VerticalOptions = LayoutOptions.FillAndExpand;
-            c.HorizontalOptions = LayoutOptions.FillAndExpand;
+            calendarView.VerticalOptions = LayoutOptions.FillAndExpand;
+            calendarView.HorizontalOptions = LayoutOptions.FillAndExpand;
             currentselecteddate = calendar.SelectedDate;
-            mystack.Children.Insert(0, c);
-            Headerlbl.Text = "Total :" + list.Count;
+            mystack.Children.Insert(0, calendarView);
+            Headerlbl.Text = "Total :" + homeworkEvents.Count;
             SwitcherBtn.IsVisible = true;
             HideLoading();
         }

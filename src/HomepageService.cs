@@ -65,28 +65,28 @@ namespace torderex.edu.lb
         /// Accepts "iOS" or "Android" exactly; any other value, including null, returns an empty
         /// string.
         /// </summary>
-        public string getVersion(string p)
+        public string getVersion(string platform)
         {
             string st = "";
-            if (p == "iOS")
+            if (platform == "iOS")
             {
                 st = versionIOS;
             }
-            if (p == "Android")
+            if (platform == "Android")
             {
                 st = versionDroid;
             }
             return st;
         }
 
-        public string getlink(string p)
+        public string getlink(string platform)
         {
             string st = "";
-            if (p == "iOS")
+            if (platform == "iOS")
             {
                 st = linkIOS;
             }
-            if (p == "Android")
+            if (platform == "Android")
             {
                 st = linkDroid;
             }

@@ -35,18 +35,18 @@ namespace torderex.edu.lb
 
         public Menuitem getMenuItembyId(int id)
         {
-            Menuitem _temp = new Menuitem();
+            Menuitem found = new Menuitem();
             for (int i = 0; i < listofmenus.Count();i++)
             {
                 if (id==listofmenus[i].ItemId)
                 {
-                    _temp = listofmenus[i];
+                    found = listofmenus[i];
                     // Setting i to the count stops the loop at the first match. If no item
                     // matches, a new empty Menuitem is returned.
                     i = listofmenus.Count();
                 }
             }
-            return _temp;
+            return found;
         }
         public void HeaderSelectedCommand(object sender, EventArgs e)
         {
@@ -58,18 +58,18 @@ namespace torderex.edu.lb
             // one. For example, CategoryId 3 maps to Categories[2]. This holds only if ids start
             // at 1 and follow the order of first appearance in the menu data.
             Grouping<SelectCategory, Menuitem> SelectedGroup = Categories[categoryid -1];
-            var _tempimage = ((ContentView)sender).FindByName<Image>("HeaderImage");
+            var headerImage = ((ContentView)sender).FindByName<Image>("HeaderImage");
 
             if (CurrentMenuImage == null)
             {
-                CurrentMenuImage = _tempimage;
+                CurrentMenuImage = headerImage;
             }
             else
             {
                 // The previously tapped header's arrow is reset before tracking the new header
                 // image.
                 CurrentMenuImage.Source = "arrowright.png";
-                CurrentMenuImage = _tempimage;
+                CurrentMenuImage = headerImage;
 
             }
 
@@ -77,23 +77,23 @@ namespace torderex.edu.lb
             {
                 // Items come from the menu field last set by loadMenu, not from listofmenus. They
                 // are inserted in their original order.
-                var SelectedCatEmployees = menu.DataItems.Where(i => i.Category.CategoryId == SelectedGroup.Key.Category.CategoryId).ToList();
+                var selectedCategoryItems = menu.DataItems.Where(i => i.Category.CategoryId == SelectedGroup.Key.Category.CategoryId).ToList();
                 var count = 0;
-                foreach (var SelectedEmployee in SelectedCatEmployees)
+                foreach (var menuItem in selectedCategoryItems)
                 {
-                    SelectedGroup.Insert(count, SelectedEmployee);
+                    SelectedGroup.Insert(count, menuItem);
                     count++;
 
 
                 }
                 SelectedGroup.Key.Category.IconSource = "arrowrightdown.png";
-                _tempimage.Source = "arrowrightdown.png";
+                headerImage.Source = "arrowrightdown.png";
             }
             else
             {
                 SelectedGroup.Clear();
                 SelectedGroup.Key.Category.IconSource = "arrowright.png";
-                _tempimage.Source = "arrowright.png";
+                headerImage.Source = "arrowright.png";
             }
             // Only one group stays open: every group except the tapped one is emptied and its
             // arrow reset.
@@ -118,12 +118,12 @@ namespace torderex.edu.lb
             currentlangauge = lang;
             getMenu(lang);
         }
-        public async void getMenu(int l)
+        public async void getMenu(int lang)
         {
             // This local shadows the field. The field is assigned inside loadMenu only.
             DynamicMenuData menu = new DynamicMenuData();
-            menu = await Core.GetMenu(l);
-            loadMenu(menu, l);
+            menu = await Core.GetMenu(lang);
+            loadMenu(menu, lang);
             // The loading dialog is hidden only after the menu has been loaded and bound.
             HideLoading();
         }
@@ -202,10 +202,10 @@ namespace torderex.edu.lb
             // This yields one SelectCategory per CategoryId, taken from its first item, in order
             // of first appearance. A category with no items gets no group.
             var groups = menu.DataItems.Select(x => new SelectCategory { Category = x.Category, Selected = false }).GroupBy(sc => new { sc.Category.CategoryId }).Select(g => g.First());
-            foreach (SelectCategory ta in groups.ToList())
+            foreach (SelectCategory selectCategory in groups.ToList())
             {
 
-                Categories.Add(new Grouping<SelectCategory, Menuitem>(ta, new List<Menuitem>()));
+                Categories.Add(new Grouping<SelectCategory, Menuitem>(selectCategory, new List<Menuitem>()));
             }
             
             listView.ItemsSource = Categories;

@@ -96,30 +96,30 @@ namespace torderex.edu.lb {
 			// with no ':', a null input, or any parse failure.
 			try {
 				
-				var array1 = instr.Split(':');
-				if (array1.Length > 1)
+				var ruleParts = instr.Split(':');
+				if (ruleParts.Length > 1)
 				{
 					
 					// Weekly occurrence count from the rule's UNTIL date back to the start, plus
 					// one to include the first week. Example: start 1 Sep, UNTIL 29 Sep is 28
 					// days, 28/7 = 4, so COUNT=5. Convert.ToInt32 rounds half-days to the nearest
 					// whole week.
-					int diff = (Convert.ToInt32(((getMaxRange(array1[1]) - start).TotalDays) / 7)) + 1;
-					var array2 = array1[1].Split(';');
+					int weekCount = (Convert.ToInt32(((getMaxRange(ruleParts[1]) - start).TotalDays) / 7)) + 1;
+					var rulePieces = ruleParts[1].Split(';');
 					String temp = "";
-					if (array2.Length > 1)
+					if (rulePieces.Length > 1)
 					{
 						// The UNTIL piece of the rule is left out wherever it stands, and the
 						// other pieces are rejoined with their separators, so A;UNTIL=..;C gives
 						// "A;C".
-						array1[1] = String.Join(";", array2.Where(p => !p.StartsWith("UNTIL")));
+						ruleParts[1] = String.Join(";", rulePieces.Where(p => !p.StartsWith("UNTIL")));
 						// COUNT is added after the existing text, so the final rule holds
 						// INTERVAL=1, the computed COUNT and a trailing ';'.
-						temp = array1[1] + ";INTERVAL=1;COUNT=" + diff + ";";
+						temp = ruleParts[1] + ";INTERVAL=1;COUNT=" + weekCount + ";";
 					}
 					else
 					{
-						temp = array1[1] + ";INTERVAL=1;COUNT=" + diff + ";";
+						temp = ruleParts[1] + ";INTERVAL=1;COUNT=" + weekCount + ";";
 					}
 					result = temp;
 					
@@ -289,9 +289,9 @@ namespace torderex.edu.lb {
 						ScheduleAppointment scheduleAppointment = new ScheduleAppointment();
 						scheduleAppointment.IsRecursive = true;
 
-						ScheduleHelp s = new ScheduleHelp();
+						ScheduleHelp helper = new ScheduleHelp();
 
-						scheduleAppointment.Color = s.getRandom(ScheduleHelp.getColors());
+						scheduleAppointment.Color = helper.getRandom(ScheduleHelp.getColors());
 						if (a.IsAllDay)
 						{
 							scheduleAppointment.StartTime = a.Start;
@@ -376,9 +376,9 @@ namespace torderex.edu.lb {
 			
 			showLoading();
 			// Returns 1 once the schedule view has been removed.
-			int once = await killschedule();
+			int result = await killschedule();
 			HideLoading();
-			return once;
+			return result;
 		}
 		public void showLoading() {
 
@@ -405,8 +405,8 @@ namespace torderex.edu.lb {
 		public SQLiteConnection getConnection()
 		{
 			var sqliteFilename = "torderex.db3";
-			string temp = DependencyService.Get<IPathManager>().getpath("");
-			string databasePath = Path.Combine(temp, sqliteFilename);
+			string folder = DependencyService.Get<IPathManager>().getpath("");
+			string databasePath = Path.Combine(folder, sqliteFilename);
 			// Storing DateTime as ticks must match how the same file was written before, or stored
 			// dates read back wrongly.
 			var c = new SQLiteConnection(databasePath, storeDateTimeAsTicks: true);

@@ -28,13 +28,13 @@ namespace torderex.edu.lb
         /// <summary>
         /// Argument order is summary, type, id, not the order of the properties above.
         /// </summary>
-        public googleCalendar(string sum, CalendarType t, string id, Cycles c, Section s)
+        public googleCalendar(string summary, CalendarType type, string id, Cycles cycle, Section section)
         {
             ID = id;
-            Summary = sum;
-            Cycle = c;
-            Section = s;
-            Type = t;
+            Summary = summary;
+            Cycle = cycle;
+            Section = section;
+            Type = type;
         }
     }
 }

@@ -194,12 +194,12 @@ namespace torderex.edu.lb.pages
 			        else if (item.TargetType == typeof(ShowPage))
 			        {
 				        // PageId picks which content page to fetch.
-				        int subcat = item.PageId;
+				        int pageId = item.PageId;
 				        String lang = "";
 
 
 				        Detail =
-					        new NavigationPage(new pages.ShowPage(item, subcat, lang))
+					        new NavigationPage(new pages.ShowPage(item, pageId, lang))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
