@@ -126,7 +126,6 @@ namespace torderex.edu.lb
         private async void GeteventsOnline(SfCalendar calendarView, ClassSections s)
         {
             showLoading();
-            string name = s.SectionName;
             CalendarSections calendarSections = new CalendarSections();
             List<googleCalendar> SectionCalendars = calendarSections.GetCalendersLocal(s.SectionId, s.SectionName, s.cycle, s.section);
             CalendarEventCollection homeworkEvents = new CalendarEventCollection();
@@ -142,7 +141,7 @@ namespace torderex.edu.lb
                         // The fetch window of -59 to +35 days matches MinDate and MaxDate in
                         // initCalendar, so fetched events fall inside the navigable range. Change
                         // both together.
-                        this.homework = await Core.GetcalendarEvents(id, DateTime.Now.AddDays(-59), DateTime.Now.AddDays(35));
+                        this.homework = await Core.GetcalendarEvents(id, DateTime.Now.AddDays(-MinDate), DateTime.Now.AddDays(MaxDate));
                         Title = SectionCalendars[i].Summary;
                         int incremental = 0;
                         // A single event with Status false is treated as "no data" from the
@@ -209,7 +208,7 @@ namespace torderex.edu.lb
                     if (SectionCalendars[i].Type == CalendarType.Holiday)
                     {
                         var id = SectionCalendars[i].ID;
-                        this.Holidays = await Core.GetcalendarEvents(id, DateTime.Now.AddDays(-59), DateTime.Now.AddDays(35));
+                        this.Holidays = await Core.GetcalendarEvents(id, DateTime.Now.AddDays(-MinDate), DateTime.Now.AddDays(MaxDate));
                         List<DateTime> BlackoutDates = new List<DateTime>();
                         foreach (CalendarEvents ev in Holidays)
                         {
@@ -232,7 +231,7 @@ namespace torderex.edu.lb
                     if (SectionCalendars[i].Type == CalendarType.Schedule)
                     {
                         var id = SectionCalendars[i].ID;
-                        this.Schedule = await Core.GetcalendarEvents(id, DateTime.Now.AddDays(-59), DateTime.Now.AddDays(35));
+                        this.Schedule = await Core.GetcalendarEvents(id, DateTime.Now.AddDays(-MinDate), DateTime.Now.AddDays(MaxDate));
                     }
                 }
 
@@ -256,7 +255,6 @@ namespace torderex.edu.lb
         private async void GeteventsLocal(SfCalendar calendarView, ClassSections s)
         {
             showLoading();
-            string name = s.SectionName;
             CalendarSections calendarSections = new CalendarSections();
             List<googleCalendar> SectionCalendars = calendarSections.GetCalendersLocal(s.SectionId, s.SectionName, s.cycle, s.section);
             CalendarEventCollection homeworkEvents = new CalendarEventCollection();

@@ -121,8 +121,7 @@ namespace torderex.edu.lb
         public async void getMenu(int lang)
         {
             // This local shadows the field. The field is assigned inside loadMenu only.
-            DynamicMenuData menu = new DynamicMenuData();
-            menu = await Core.GetMenu(lang);
+            DynamicMenuData menu = await Core.GetMenu(lang);
             loadMenu(menu, lang);
             // The loading dialog is hidden only after the menu has been loaded and bound.
             HideLoading();

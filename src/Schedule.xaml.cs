@@ -106,7 +106,6 @@ namespace torderex.edu.lb {
 					// whole week.
 					int weekCount = (Convert.ToInt32(((getMaxRange(ruleParts[1]) - start).TotalDays) / 7)) + 1;
 					var rulePieces = ruleParts[1].Split(';');
-					String temp = "";
 					if (rulePieces.Length > 1)
 					{
 						// The UNTIL piece of the rule is left out wherever it stands, and the
@@ -115,17 +114,13 @@ namespace torderex.edu.lb {
 						ruleParts[1] = String.Join(";", rulePieces.Where(p => !p.StartsWith("UNTIL")));
 						// COUNT is added after the existing text, so the final rule holds
 						// INTERVAL=1, the computed COUNT and a trailing ';'.
-						temp = ruleParts[1] + ";INTERVAL=1;COUNT=" + weekCount + ";";
+						result = ruleParts[1] + ";INTERVAL=1;COUNT=" + weekCount + ";";
 					}
 					else
 					{
-						temp = ruleParts[1] + ";INTERVAL=1;COUNT=" + weekCount + ";";
+						result = ruleParts[1] + ";INTERVAL=1;COUNT=" + weekCount + ";";
 					}
-					result = temp;
 					
-				} else
-				{
-					result = "";
 				}
 			}
 			catch (Exception ex) { ex.Message.ToString(); result = ""; }
@@ -146,9 +141,7 @@ namespace torderex.edu.lb {
 				String[] arr = s.Split(';');
 				for (int i = 0; i < arr.Length; i++)
 				{
-					String tmp = arr[i];
-					String tmp_pattern = "UNTIL";
-					if (tmp.Contains(tmp_pattern))
+					if (arr[i].Contains("UNTIL"))
 					{
 						max = DateTime.ParseExact((arr[i].Split('=')[1]).Substring(0, 8),
 							"yyyyMMdd",
@@ -409,8 +402,7 @@ namespace torderex.edu.lb {
 			string databasePath = Path.Combine(folder, sqliteFilename);
 			// Storing DateTime as ticks must match how the same file was written before, or stored
 			// dates read back wrongly.
-			var c = new SQLiteConnection(databasePath, storeDateTimeAsTicks: true);
-			return c;
+			return new SQLiteConnection(databasePath, storeDateTimeAsTicks: true);
 		}
 	}
 	

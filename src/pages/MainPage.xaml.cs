@@ -1,7 +1,6 @@
 namespace torderex.edu.lb.pages
 {
     using System;
-    using pages = torderex.edu.lb;
 
     using Acr.UserDialogs;
 
@@ -85,7 +84,7 @@ namespace torderex.edu.lb.pages
 			        if (Detail.Navigation.NavigationStack.Count > 0)
 			        {
 				        Page P = Detail.Navigation.NavigationStack[0];
-				        if (P.GetType() == typeof(pages.Schedule))
+				        if (P.GetType() == typeof(Schedule))
 				        {
 					        await ((Schedule) P).closing_func(this, null);
 				        }
@@ -95,36 +94,32 @@ namespace torderex.edu.lb.pages
 			        // reload it, and closes the side menu.
 			        if (item.TargetType == typeof(Administration))
 			        {
-				        String lang = "";
 				        Detail =
-					        new NavigationPage(new Administration(item, lang))
+					        new NavigationPage(new Administration(item, ""))
 						        ;
                          menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
 			        }
 			        else if (item.TargetType == typeof(Agenda))
 			        {
-				        String lang = "";
 				        Detail =
-					        new NavigationPage(new pages.Agenda(item, lang))
+					        new NavigationPage(new Agenda(item, ""))
 						        ;
                          menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
 			        }
 			        else if (item.TargetType == typeof(Contactus))
 			        {
-				        String lang = "";
 				        Detail =
-					        new NavigationPage(new pages.Contactus(item, lang))
+					        new NavigationPage(new Contactus(item, ""))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
 			        }
 			        else if (item.TargetType == typeof(Departement))
 			        {
-				        String lang = "";
 				        Detail =
-					        new NavigationPage(new pages.Departement(item, lang))
+					        new NavigationPage(new Departement(item, ""))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
@@ -133,20 +128,18 @@ namespace torderex.edu.lb.pages
 			        {
 				        // SubCategoryId 0 is the all-events entry; 1 to 7 filter by event kind.
 				        int subcat = item.SubCategoryId;
-				        String lang = "";
 
 
 				        Detail =
-					        new NavigationPage(new pages.events(item, subcat, lang, 1))
+					        new NavigationPage(new events(item, subcat, "", 1))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
 			        }
 			        else if (item.TargetType == typeof(myaccount))
 			        {
-				        String lang = "";
 				        Detail =
-					        new NavigationPage(new pages.myaccount(item, lang))
+					        new NavigationPage(new myaccount(item, ""))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
@@ -155,38 +148,34 @@ namespace torderex.edu.lb.pages
 			        {
 				        // SubCategoryId 0 is the all-news entry; 1 to 6 filter by news kind.
 				        int subcat = item.SubCategoryId;
-				        String lang = "";
 
 
 				        Detail =
-					        new NavigationPage(new pages.news(item, subcat, lang, 1))
+					        new NavigationPage(new news(item, subcat, "", 1))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
 			        }
 			        else if (item.TargetType == typeof(notifications))
 			        {
-				        String lang = "";
 				        Detail =
-					        new NavigationPage(new pages.notifications(item, lang))
+					        new NavigationPage(new notifications(item, ""))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
 			        }
 			        else if (item.TargetType == typeof(SecondDepartment))
 			        {
-				        String lang = "";
 				        Detail =
-					        new NavigationPage(new pages.SecondDepartment(item, lang))
+					        new NavigationPage(new SecondDepartment(item, ""))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
 			        }
 			        else if (item.TargetType == typeof(Settingspage))
 			        {
-				        String lang = "";
 				        Detail =
-					        new NavigationPage(new pages.Settingspage(item, lang))
+					        new NavigationPage(new Settingspage(item, ""))
 						        ;
                          menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
@@ -195,11 +184,10 @@ namespace torderex.edu.lb.pages
 			        {
 				        // PageId picks which content page to fetch.
 				        int pageId = item.PageId;
-				        String lang = "";
 
 
 				        Detail =
-					        new NavigationPage(new pages.ShowPage(item, pageId, lang))
+					        new NavigationPage(new ShowPage(item, pageId, ""))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
@@ -207,48 +195,40 @@ namespace torderex.edu.lb.pages
 			        else if (item.TargetType == typeof(ShowPdf))
 			        {
 
-				        var dt = item.param;
 				        Detail =
-					        new NavigationPage(new pages.ShowPdf(item, item.param))
+					        new NavigationPage(new ShowPdf(item, item.param))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
 			        }
 			        else if (item.TargetType == typeof(Teachers))
 			        {
-				        String lang = "";
 				        Detail =
-					        new NavigationPage(new pages.Teachers(item, lang))
+					        new NavigationPage(new Teachers(item, ""))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
 			        }
 			        else if (item.TargetType == typeof(activities))
 			        {
-				        var dt = item.param;
-				        var p = item.SubCategoryId;
 				        Detail =
-					        new NavigationPage(new pages.activities(item, p, dt))
+					        new NavigationPage(new activities(item, item.SubCategoryId, item.param))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
 			        }
 			        else if (item.TargetType == typeof(classphotos))
 			        {
-				        var dt = item.param;
-				        var p = item.SubCategoryId;
 				        Detail =
-					        new NavigationPage(new pages.classphotos(item, p, dt))
+					        new NavigationPage(new classphotos(item, item.SubCategoryId, item.param))
 						        ;
                                        menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
 			        }
 			        else if (item.TargetType == typeof(clubs))
 			        {
-				        var dt = item.param;
-				        var p = item.SubCategoryId;
 				        Detail =
-					        new NavigationPage(new pages.clubs(item, p, dt))
+					        new NavigationPage(new clubs(item, item.SubCategoryId, item.param))
 						        ;
                                  menuPage.ListView.SelectedItem = null;
 				        IsPresented = false;
