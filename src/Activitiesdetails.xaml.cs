@@ -155,13 +155,13 @@ namespace torderex.edu.lb
                 if (e.images[i].N != "")
                 {
                     
-                    ImagesList ttm = new ImagesList();
+                    ImagesList row = new ImagesList();
                     // The address joins WebSiteURL, Path and the file name with no separator
                     // added. A malformed result makes the Uri constructor throw.
-                    ttm.Image =  (new Uri(Constants.WebSiteURL + e.Path + e.images[i].N)).ToString();
-                    ttm.Image1 = i+1 < e.images.Count ? (new Uri(Constants.WebSiteURL + e.Path + e.images[i + 1].N)).ToString() : null;
+                    row.Image =  (new Uri(Constants.WebSiteURL + e.Path + e.images[i].N)).ToString();
+                    row.Image1 = i+1 < e.images.Count ? (new Uri(Constants.WebSiteURL + e.Path + e.images[i + 1].N)).ToString() : null;
 
-                    list.Add(ttm);
+                    list.Add(row);
                 }
             }
 

@@ -140,32 +140,32 @@ namespace torderex.edu.lb
 			{
 				if (e.images[j].N != "")
 				{
-					ImagesList listimgs = new ImagesList();
-						listimgs.Image = new Uri(Constants.WebSiteURL + e.Path + e.images[j].N).ToString();
-					listimgs.Image1 = (j + 1) < e.images.Count ? new Uri(Constants.WebSiteURL + e.Path + e.images[j + 1].N).ToString() : null;
+					ImagesList row = new ImagesList();
+						row.Image = new Uri(Constants.WebSiteURL + e.Path + e.images[j].N).ToString();
+					row.Image1 = (j + 1) < e.images.Count ? new Uri(Constants.WebSiteURL + e.Path + e.images[j + 1].N).ToString() : null;
 
-					items.Add(listimgs);
+					items.Add(row);
 				}
 			}
 			var htmMsg = new HtmlLabel();
 			htmMsg.FontSize = 14;
-			double width = 20;
+			double txMarg = 20;
 			// Video frames take the page width minus 10 and a third of the page height minus 10; a
 			// 400 x 900 page gives 390 x 290.
 			double widthframe = (App.Current.MainPage).Width - 10;
 			double heightframe = ((double)(App.Current.MainPage).Height) / 3 - 10;
-			htmMsg.Margin = new Thickness(width, 10, width, 10);
+			htmMsg.Margin = new Thickness(txMarg, 10, txMarg, 10);
 			htmMsg.Text = e.Longdescription;
 			htmMsg.IsVisible = true;
 			htmMsg.VerticalOptions = LayoutOptions.StartAndExpand;
 			DetailsContent.Children.Insert(0, htmMsg);
 
-			Label lbl1 = new Label();
-			lbl1.Margin = new Thickness(width, 1, width, 1);
-			lbl1.FontSize = 11;
-			lbl1.TextColor = Color.FromHex("#666666");
-			lbl1.Text = "Date : " + e.CDate;
-			DetailsContent.Children.Insert(1, lbl1);
+			Label dateLabel = new Label();
+			dateLabel.Margin = new Thickness(txMarg, 1, txMarg, 1);
+			dateLabel.FontSize = 11;
+			dateLabel.TextColor = Color.FromHex("#666666");
+			dateLabel.Text = "Date : " + e.CDate;
+			DetailsContent.Children.Insert(1, dateLabel);
 
 			int videoIndex = 2;
 			for (int i = 0; i < e.videos.Count; i++)

@@ -36,19 +36,19 @@ namespace torderex.edu.lb
             {
                 if (images.Count > 0)
                 {
-                    var h = "";
+                    var imagename = "";
                     for (var i = 0; i < images.Count; i++)
                     {
                         if (images[i].H == "1")
                         {
-                            h = images[i].N;
+                            imagename = images[i].N;
                             // Setting i to Count ends the loop, so the first match wins.
                             i = images.Count;
                         }
                     }
-                    if (h == "")
+                    if (imagename == "")
                     {
-                        h = images[0].N;
+                        imagename = images[0].N;
 
 
                     }
@@ -56,7 +56,7 @@ namespace torderex.edu.lb
 
                     // The address is WebSiteURL + Path + file name; Uri converts implicitly to
                     // ImageSource.
-                    return new Uri(Constants.WebSiteURL + Path + h);
+                    return new Uri(Constants.WebSiteURL + Path + imagename);
                 }
 
                 else
@@ -108,20 +108,20 @@ namespace torderex.edu.lb
             get
             {
                 var currentlang = ((MainPage)App.Current.MainPage).CurrentLanguage;
-                var files = "";
+                var cat = "";
                 switch (currentlang)
                 {
                     case 1:
-                        files = Category;
+                        cat = Category;
                         break;
                     case 2:
-                        files = Categoryfr;
+                        cat = Categoryfr;
                         break;
                     case 3:
-                        files = Categoryar;
+                        cat = Categoryar;
                         break;
                 }
-                return files;
+                return cat;
             }
 
         }

@@ -53,7 +53,7 @@ namespace torderex.edu.lb
             GoBackbtn.Clicked += OnButtonClicked;
             CloseBtn.Clicked += OnCloseClicked;
             helplbl.Text = UiLang.CloseHelpText(CurrentLanguage);
-            List<ImagesList> images = new List<ImagesList>();
+            List<ImagesList> list = new List<ImagesList>();
            
             // Images are laid out two per row. Five images give rows (0,1), (2,3) and (4,null).
             // Images with an empty name are left out first, so they take no place in a row.
@@ -62,33 +62,33 @@ namespace torderex.edu.lb
             {
                 if (e.images[i].N != "")
                 {
-                    ImagesList imgs = new ImagesList();
-                    imgs.Image = new Uri((Constants.WebSiteURL + e.Path + e.images[i].N)).ToString();
+                    ImagesList row = new ImagesList();
+                    row.Image = new Uri((Constants.WebSiteURL + e.Path + e.images[i].N)).ToString();
                     // Image1 stays null when the count is odd and this is the last image.
-                    imgs.Image1 = (i + 1) < e.images.Count ? new Uri((Constants.WebSiteURL + e.Path + e.images[i + 1].N)).ToString() : null;
-                    images.Add(imgs);
+                    row.Image1 = (i + 1) < e.images.Count ? new Uri((Constants.WebSiteURL + e.Path + e.images[i + 1].N)).ToString() : null;
+                    list.Add(row);
                 }
             }
             // Videos are sized from the main page. A 400x900 page gives 390 wide and 290 high
             // (900/3 - 10).
             double VideoW = ((MainPage)Application.Current.MainPage).Width - 10;
             double VideoH = ((MainPage)Application.Current.MainPage).Height / 3 - 10;
-            HtmlLabel L = new HtmlLabel();
-            L.FontSize = 14;
-            double Margein = 20;
-            L.Margin = new Thickness(Margein, 10, Margein, 10);
-            L.Text = e.Longdescription;
-            L.IsVisible = true;
-            L.VerticalOptions = LayoutOptions.StartAndExpand;
+            HtmlLabel txLabel = new HtmlLabel();
+            txLabel.FontSize = 14;
+            double txMarg = 20;
+            txLabel.Margin = new Thickness(txMarg, 10, txMarg, 10);
+            txLabel.Text = e.Longdescription;
+            txLabel.IsVisible = true;
+            txLabel.VerticalOptions = LayoutOptions.StartAndExpand;
             
-            EventContent.Children.Insert(0, L);
-            Label L2 = new Label();
+            EventContent.Children.Insert(0, txLabel);
+            Label dateLabel = new Label();
             
-            L2.Margin = new Thickness(Margein,1,Margein,1);
-            L2.FontSize = 11;
-            L2.TextColor = Color.FromHex("#666666");
-            L2.Text = "Date : " + e.EDate;
-            EventContent.Children.Insert(1, L2);
+            dateLabel.Margin = new Thickness(txMarg,1,txMarg,1);
+            dateLabel.FontSize = 11;
+            dateLabel.TextColor = Color.FromHex("#666666");
+            dateLabel.Text = "Date : " + e.EDate;
+            EventContent.Children.Insert(1, dateLabel);
 
             int videoIndex = 2;
             for (int i = 0; i < e.videos.Count; i++)
@@ -114,7 +114,7 @@ namespace torderex.edu.lb
                 }            
             }
             lstView.FindByName<Label>("SmallTextlbl").Text = e.Title;
-            lstView.ItemsSource = images;
+            lstView.ItemsSource = list;
         }
         public Eventsdetails(Events e,Menuitem menu,int SubCatId,int page)
         {
@@ -142,7 +142,7 @@ namespace torderex.edu.lb
                 UserDialogs.Instance.HideLoading();
                 // This is the fallback menu used when going back to the events list, since no menu
                 // was passed in with the id.
-                Menuitem Tem = new Menuitem
+                Menuitem mnu = new Menuitem
                 {
                     ItemId = 1,
                     ItemTitle = Utils.GetTous(CurrentLanguage),
@@ -156,7 +156,7 @@ namespace torderex.edu.lb
                         IconSource = "arrowright.png"
                     }
                 };
-                currentMenu = Tem;
+                currentMenu = mnu;
                 SubCategoryId = 0;
                 // No events, or a single event with Status false, shows the no-data text. In that
                 // case the back button goes home instead of to the events list.
@@ -167,7 +167,7 @@ namespace torderex.edu.lb
                     GoBackbtn.Text = UiLang.GoBackBtnText(CurrentLanguage);
                     GoBackbtn.Clicked += OnButtonHomeClicked;
                     
-                    Title = Tem.Category.CategoryTitle + "   " + Tem.ItemTitle;
+                    Title = mnu.Category.CategoryTitle + "   " + mnu.ItemTitle;
                 }
                 else if (eventlist.Length == 1 && eventlist[0].Status == false)
                 {
@@ -175,12 +175,12 @@ namespace torderex.edu.lb
                     GoBackbtn.Text = UiLang.GoBackBtnText(CurrentLanguage);
                     GoBackbtn.Clicked += OnButtonHomeClicked;
                     
-                    Title = Tem.Category.CategoryTitle + "   " + Tem.ItemTitle;
+                    Title = mnu.Category.CategoryTitle + "   " + mnu.ItemTitle;
                 } 
                 else if (eventlist.Length == 1 && eventlist[0].Status == true)
                 {
                     var e = eventlist[0];
-                    LoadEventFromData(e, Tem, 0);
+                    LoadEventFromData(e, mnu, 0);
                 }
             }
             catch (Exception es)

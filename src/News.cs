@@ -54,25 +54,25 @@ namespace torderex.edu.lb
             {
                 if (images.Count > 0)
                 {
-                    string imigname = "";
+                    string imagename = "";
                     for (int i = 0; i < images.Count; i++)
                     {
                         if (images[i].H == "1")
                         {
-                            imigname = images[i].N;
+                            imagename = images[i].N;
                             // Setting i to Count ends the loop at the first flagged image, so a
                             // later flagged image never replaces it.
                             i = images.Count;
                         }
                     }
-                    if (imigname =="")
+                    if (imagename =="")
                     {
-                        imigname = images[0].N;
+                        imagename = images[0].N;
                     }
                     
                     return new UriImageSource
                     {
-                        Uri = new Uri(Constants.WebSiteURL + Path + imigname)
+                        Uri = new Uri(Constants.WebSiteURL + Path + imagename)
                     };
                 }
                 else

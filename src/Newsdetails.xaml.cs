@@ -61,11 +61,11 @@ namespace torderex.edu.lb
             try
             {
                 UserDialogs.Instance.HideLoading();
-                Menuitem m = null;
+                Menuitem mnu = null;
                 // This menu becomes currentMenu, which the back button uses to rebuild the news
                 // list under category 4, and it supplies the page title.
-                m = new Menuitem { ItemId = 1, ItemTitle = Utils.GetTous(CurrentLanguage), TargetType = typeof(news), SubCategoryId = 0, Category = new Category { CategoryId = 4, CategoryTitle = Utils.GetTitleNews(CurrentLanguage),IconSource="arrowright.png" } };
-                currentMenu = m;
+                mnu = new Menuitem { ItemId = 1, ItemTitle = Utils.GetTous(CurrentLanguage), TargetType = typeof(news), SubCategoryId = 0, Category = new Category { CategoryId = 4, CategoryTitle = Utils.GetTitleNews(CurrentLanguage),IconSource="arrowright.png" } };
+                currentMenu = mnu;
                 SubCategoryId = 0;
 
                 // With a null or empty result there is nothing to show, so the back button goes to
@@ -75,7 +75,7 @@ namespace torderex.edu.lb
                     lstView.FindByName<Label>("SmallTextlbl").Text = CurrentLanguage == 1 ? Constants.Nodatastr : Constants.NodatastrFR;
                     GoBackbtn.Text = UiLang.GoBackBtnText(CurrentLanguage);
                     GoBackbtn.Clicked += OnButtonHomeClicked;
-                    Title = m.Category.CategoryTitle + " / " + m.ItemTitle;
+                    Title = mnu.Category.CategoryTitle + " / " + mnu.ItemTitle;
 
                 }
                 else if (newslist.Length == 1 && !newslist[0].Status)
@@ -84,7 +84,7 @@ namespace torderex.edu.lb
                     lstView.FindByName<Label>("SmallTextlbl").Text = CurrentLanguage == 1 ? Constants.Nodatastr : Constants.NodatastrFR;
                     GoBackbtn.Text = UiLang.GoBackBtnText(CurrentLanguage);
                     GoBackbtn.Clicked += OnButtonHomeClicked;
-                    Title = m.Category.CategoryTitle + " / " + m.ItemTitle;
+                    Title = mnu.Category.CategoryTitle + " / " + mnu.ItemTitle;
 
                 }
                 else if (newslist.Length == 1 && newslist[0].Status)
@@ -92,7 +92,7 @@ namespace torderex.edu.lb
                     // Only a result of exactly one active item fills the page; longer lists leave
                     // it as it is.
                     News n = newslist[0];
-                    LoadNewsFromData(n, m, 0);
+                    LoadNewsFromData(n, mnu, 0);
 
                 }
             }
@@ -132,36 +132,36 @@ namespace torderex.edu.lb
                 {
                    
 
-                    ImagesList m = new ImagesList();
+                    ImagesList row = new ImagesList();
                     // Adding "" turns the Uri into a string for the row model.
-                    m.Image = new Uri(Constants.WebSiteURL + n.Path + n.images[i].N) + "";
-                    m.Image1 = i+1 < n.images.Count ? new Uri(Constants.WebSiteURL + n.Path + n.images[i+1].N)+"" :null ;
+                    row.Image = new Uri(Constants.WebSiteURL + n.Path + n.images[i].N) + "";
+                    row.Image1 = i+1 < n.images.Count ? new Uri(Constants.WebSiteURL + n.Path + n.images[i+1].N)+"" :null ;
 
-                    list.Add(m);
+                    list.Add(row);
 
                 }
 
             }
              var  myHtml = new HtmlLabel();
             myHtml.FontSize = 14;
-            double padding = 20;
+            double txMarg = 20;
             // The embedded video size comes from the main page; a 360 by 640 page gives 350 by
             // about 203.33.
             double width = ((MainPage)Application.Current.MainPage).Width - 10;
             double height = ((MainPage)Application.Current.MainPage).Height / 3 - 10;
-            myHtml.Margin = new Thickness(padding, 10, padding, 10);
+            myHtml.Margin = new Thickness(txMarg, 10, txMarg, 10);
             myHtml.Text = n.Longdescription;
             myHtml.IsVisible = true;
             myHtml.VerticalOptions = LayoutOptions.StartAndExpand;
             // Fixed order: the HTML body goes at position 0, the date at 1, and videos from
             // position 2 on, one after the other.
-            EventContent.Children.Insert(0, myHtml);
+            DetailsContent.Children.Insert(0, myHtml);
             var myLabel = new Label();
-            myLabel.Margin = new Thickness(padding, 1, padding, 1);
+            myLabel.Margin = new Thickness(txMarg, 1, txMarg, 1);
             myLabel.FontSize = 11;
             myLabel.TextColor = Color.FromHex("#666666");
             myLabel.Text = "Date : " + n.NDate;
-            EventContent.Children.Insert(1, myLabel);
+            DetailsContent.Children.Insert(1, myLabel);
 
             int videoIndex = 2;
             for (int i = 0; i < n.videos.Count; i++)
@@ -181,7 +181,7 @@ namespace torderex.edu.lb
                     w.VerticalOptions = LayoutOptions.FillAndExpand;
                     w.HorizontalOptions = LayoutOptions.CenterAndExpand;
 
-                    EventContent.Children.Insert(videoIndex++, w);
+                    DetailsContent.Children.Insert(videoIndex++, w);
                 }
             }
 

@@ -112,10 +112,10 @@ namespace torderex.edu.lb
 
 
 					List <ActivitiesLocal> listactivitieslocal = convo.ConvertToLocalActivities(activitieslist);
-					foreach (ActivitiesLocal c in listactivitieslocal)
+					foreach (ActivitiesLocal item in listactivitieslocal)
 					{
 
-						db.SaveActivity(c);
+						db.SaveActivity(item);
 
 					}
 				}

@@ -77,7 +77,7 @@ namespace torderex.edu.lb
 		public void HideLoading()
 		{
 			UserDialogs.Instance.HideLoading ();
-			List<Classphotos> listclasses = new List<Classphotos> ();
+			List<Classphotos> listclassphotos = new List<Classphotos> ();
 
 			try
 			{
@@ -113,10 +113,10 @@ namespace torderex.edu.lb
 
 
 					List <ClassphotosLocal> listclassphotoslocal = convo.ConvertToLocalClassphotos(classphotoslist);
-					foreach (ClassphotosLocal c in listclassphotoslocal)
+					foreach (ClassphotosLocal item in listclassphotoslocal)
 					{
 
-						db.SaveClassphoto(c);
+						db.SaveClassphoto(item);
 
 					}
 				}
@@ -156,9 +156,9 @@ namespace torderex.edu.lb
 
 					for(int i=0;i<classphotoslist.Length;i++)
 					{
-						listclasses.Add(classphotoslist[i]);
+						listclassphotos.Add(classphotoslist[i]);
 					}
-					listView.ItemsSource = listclasses;
+					listView.ItemsSource = listclassphotos;
 				}
 			}
 

@@ -112,10 +112,10 @@ namespace torderex.edu.lb
 
 
 					List <ClubsLocal> listclubslocal = convo.ConvertToLocalClubs(clubslist);
-					foreach (ClubsLocal c in listclubslocal)
+					foreach (ClubsLocal item in listclubslocal)
 					{
 
-						db.SaveClubs(c);
+						db.SaveClubs(item);
 
 					}
 				}

@@ -140,8 +140,8 @@ namespace torderex.edu.lb
                     // SubCategoryId 0 reads the cache for all categories.
                     if (SubCategoryId != 0)
                     {
-                        var localevents = db.GetNewsLocal(SubCategoryId);
-                        newslist = convo.ConvertToNews(localevents);
+                        var localnews = db.GetNewsLocal(SubCategoryId);
+                        newslist = convo.ConvertToNews(localnews);
                         
 
 
