@@ -129,7 +129,7 @@ namespace torderex.edu.lb
             }
             catch (Exception ex)
             {
-                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString(), null, null);
+                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
             }
         }
         public void LoadActivitiesFromData(Activities e, Menuitem menu, int SubCatId)
@@ -251,7 +251,7 @@ namespace torderex.edu.lb
             }
             catch (Exception ex)
             {
-                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString(), null, null);
+                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
             }
         }
         void OnPreviewTapped(object sender, EventArgs args)
@@ -265,7 +265,7 @@ namespace torderex.edu.lb
             }
             catch (Exception ex)
             {
-                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString(), null, null);
+                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
             }
         }
         void OnCloseClicked(object sender, EventArgs e)
@@ -279,7 +279,7 @@ namespace torderex.edu.lb
             }
             catch (Exception ex)
             {
-                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString(), null, null);
+                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
             }
         }
         protected override void OnDisappearing()

@@ -152,8 +152,8 @@ namespace torderex.edu.lb
 			double txMarg = 20;
 			// Video frames take the page width minus 10 and a third of the page height minus 10; a
 			// 400 x 900 page gives 390 x 290.
-			double widthframe = (App.Current.MainPage).Width - 10;
-			double heightframe = ((double)(App.Current.MainPage).Height) / 3 - 10;
+			double widthframe = App.Current.MainPage.Width - 10;
+			double heightframe = App.Current.MainPage.Height / 3 - 10;
 			htmMsg.Margin = new Thickness(txMarg, 10, txMarg, 10);
 			htmMsg.Text = e.Longdescription;
 			htmMsg.IsVisible = true;

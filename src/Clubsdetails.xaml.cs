@@ -122,7 +122,7 @@ namespace torderex.edu.lb
             catch (Exception ex)
             {
 
-                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString(), null, null);
+                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
             }
         }
         public Clubsdetails(Clubs c, Menuitem menu, int SubCatId)
@@ -241,7 +241,7 @@ namespace torderex.edu.lb
             }
             catch (Exception ex)
             {
-                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString(), null, null);
+                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
             }
         }
         void OnPreviewTapped(object sender, EventArgs args)
@@ -255,7 +255,7 @@ namespace torderex.edu.lb
             }
             catch (Exception ex)
             {
-                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString(), null, null);
+                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
             }
         }
         void OnCloseClicked(object sender, EventArgs e)
@@ -269,7 +269,7 @@ namespace torderex.edu.lb
             }
             catch (Exception ex)
             {
-                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString(), null, null);
+                Acr.UserDialogs.UserDialogs.Instance.Alert("error:" + ex.Message.ToString());
             }
         }
         protected override void OnDisappearing()

@@ -72,8 +72,7 @@ namespace torderex.edu.lb
             Title = " ";
             Description = " ";
             Longdescription = " ";
-            DateTime d = DateTime.Now;
-            Eventdate = d.ToString("yy-MMM-dd ddd");
+            Eventdate = DateTime.Now.ToString("yy-MMM-dd ddd");
             Categoryid = 0;
             Language = 0;
             Path = " ";
@@ -133,9 +132,8 @@ namespace torderex.edu.lb
             get
             {
                 DateTime dDate;
-                dDate = new DateTime();
                 DateTime.TryParse(Eventdate, out dDate);
-                return String.Format(dDate.ToString("MMMM dd, yyyy"));
+                return dDate.ToString("MMMM dd, yyyy");
             }
         }
 

@@ -16,7 +16,7 @@ namespace torderex.edu.lb
         public NewsService()
         {
             listnews = new News[1];
-            Totalrows = 0; ;
+            Totalrows = 0;
             NbofPages = 0;
             Page = 1;
             Status = false;

@@ -61,10 +61,9 @@ namespace torderex.edu.lb
             try
             {
                 UserDialogs.Instance.HideLoading();
-                Menuitem mnu = null;
                 // This menu becomes currentMenu, which the back button uses to rebuild the news
                 // list under category 4, and it supplies the page title.
-                mnu = new Menuitem { ItemId = 1, ItemTitle = Utils.GetTous(CurrentLanguage), TargetType = typeof(news), SubCategoryId = 0, Category = new Category { CategoryId = 4, CategoryTitle = Utils.GetTitleNews(CurrentLanguage),IconSource="arrowright.png" } };
+                Menuitem mnu = new Menuitem { ItemId = 1, ItemTitle = Utils.GetTous(CurrentLanguage), TargetType = typeof(news), SubCategoryId = 0, Category = new Category { CategoryId = 4, CategoryTitle = Utils.GetTitleNews(CurrentLanguage),IconSource="arrowright.png" } };
                 currentMenu = mnu;
                 SubCategoryId = 0;
 

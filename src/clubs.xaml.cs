@@ -201,7 +201,7 @@ namespace torderex.edu.lb
 			if (items != null && e.Item == items[items.Count - 1])
 			{
 				pagetotal.IsVisible = true;
-				loadmore.IsVisible = true;;
+				loadmore.IsVisible = true;
 
 			}
 
